@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GuiDataBase : IGuiData
+{
+	public string prefabName {get; set;}
+}

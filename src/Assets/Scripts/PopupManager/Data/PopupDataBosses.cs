@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PopupDataBosses : PopupDataBase
+{
+    public DefBoss bossDef;
+
+    public PopupDataBosses(DefBoss bossDef, UiTransitionType transitionType) : base()
+    {
+        prefabName = "PopupBosses";        
+        this.transitionType = transitionType;
+        
+        this.bossDef = bossDef;
+    }
+}

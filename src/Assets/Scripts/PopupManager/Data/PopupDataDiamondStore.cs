@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PopupDataDiamondStore : PopupDataBase
+{        
+    public PopupDataDiamondStore(UiTransitionType transitionType) : base()
+    {
+        prefabName = "PopupDiamondStore";        
+        this.transitionType = transitionType;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DialogDataBossRewardsSummary : DialogDataBase
+{
+    public DialogDataBossRewardsSummary(UiTransitionType transitionType)
+    {
+        prefabName = "DialogBossRewardsSummary";
+        this.transitionType = transitionType;
+    }
+}

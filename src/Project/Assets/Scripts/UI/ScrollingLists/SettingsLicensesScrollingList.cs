@@ -1,0 +1,17 @@
+public class SettingsLicensesScrollingList : BaseVerticalScrollingList {
+    // ScrollingList implementations-----------------------------------------------------
+    protected override void AddInitialItems() {
+        AddListItem();
+
+        float visibleAreaLength = this.visibleAreaLength;
+        if (contentLength < visibleAreaLength) {
+            DisableScrolling();
+        }
+    }
+    
+    private void AddListItem() {
+        SettingsLicensesListItem item = Helpers.CreateInstance<SettingsLicensesListItem>(listItemPrefab, transform, true);
+        item.Initialize();
+        AddItem(item);
+    }
+}
