@@ -15,6 +15,7 @@ public class GameSaveManager {
 	// The name of the backup file that save data will be serialized into when the game saves.
 	private string mBackupFileNameAndPath;
 
+	public const int GAME_SAVE_FILE_VERSION = PlayerDataManager.GAME_SAVE_VERSION;
 	public const string PLAYER_PREFS_NORMAL_KEY_NAME = "taptapdig_save_normal";
 	public const string PLAYER_PREFS_BACKUP_KEY_NAME = "taptapdig_save_backup";
 

@@ -243,7 +243,7 @@ public class GameHud : MonoBehaviour
         }
 
         // Tutorials
-        if (PlayerDataManager.Instance.GetPlanetData(PlanetDefId.MOON).isUnlocked && !PlayerDataManager.Instance.TutorialHasBeenViewed(TutorialType.MOON_UNLOCKED))
+        if (PlayerDataManager.Instance.GetPlanetData((int)PlanetDefType.MOON).isUnlocked && !PlayerDataManager.Instance.TutorialHasBeenViewed(TutorialType.MOON_UNLOCKED))
         {
             TutorialManager.Instance.ShowTutorialTryUntilShown(TutorialType.MOON_UNLOCKED);
         }

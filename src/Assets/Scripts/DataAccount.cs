@@ -37,7 +37,7 @@ public class DataAccount
 		jurassicPackPurchased = false;
 		powerUpBundlePurchased = false;
 		packBundlePurchased = false;
-		currentLanguage = ( int )Language.English;
+		currentLanguage = ( int )LocLanguageType.English;
 		turboTapperGrandfathered = false;
 		rubyPackPurchased = false;
 		noAdsPackPurchased = false;

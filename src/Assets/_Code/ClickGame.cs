@@ -59,6 +59,8 @@ public class ClickGame : Singleton<ClickGame>
 	
 	private Player mPlayer;
 	
+	public const int BUY_QUANTITY_NORMAL = 1;
+	public const int BUY_QUANTITY_MAX = -1;
 	private List<int> mBuyQuantityTypes = new List<int> { 1, 10, 25, 100, -1 };
 	private static int s_BuyQuantityTypeIndex = 0;
 	

@@ -256,12 +256,12 @@ public class PlayFabManager : PersistentSingleton<PlayFabManager> {
 
                     if(GameSaveManager.ExtractSaveDataFromBase64StringCompressed(cloudSaveStringBase64, ref accountData, ref gameSave)) {
                         if(accountData.saveFileVersion > GameSaveManager.GAME_SAVE_FILE_VERSION) {
-                            DialogDataMessageOneButton dialogData =
+                            DialogDataMessageOneButton versionDialogData =
                                 new DialogDataMessageOneButton(L.Get("CloudSaveImportDialogVersionMismatch"), UiTransitionType.Grow);
 
                             Singleton<ModalDialogManager>.Instance.ShowDialog<DialogMessageOneButton>(
                                 "Load cloud save - cloud data newer than game version",
-                                dialogData);
+                                versionDialogData);
 
                             if(OnDataLoadedFromCloud != null) {
                                 OnDataLoadedFromCloud();

@@ -576,6 +576,7 @@ public class DefDataManager : PersistentSingleton< DefDataManager >
 		}
 		
 		XDocument defDataDocument = XDocument.Parse( docText );
+		mDefData = new DefData();
 		
 		XNamespace docNamespace = DOC_NAMESPACE;
 				

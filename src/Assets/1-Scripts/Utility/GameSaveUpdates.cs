@@ -254,7 +254,7 @@ public static class GameSaveUpdates {
             DateTime.UtcNow.Subtract(TimeSpan.FromSeconds(Constants.MIN_SECONDS_BETWEEN_BOSS_RUBY_DROP_INCREASE_AD_OFFERS));
 
         DataAchievement achievementData = new DataAchievement();
-        achievementData.Init((int)AchievementType.DEFEAT_A_BOSS, false, false);
+        achievementData.Init(14, false, false); // Defeat A Boss achievement (def ID 14)
         gameSave.achievementData.Add(achievementData);
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using PlayFab.ClientModels;
-using SimpleJSON;
 using PlayFab;
 using TMPro;
 

@@ -717,7 +717,7 @@ public class PlayerDataManager : PersistentSingleton<PlayerDataManager>
             }
         }
 
-        SetActivePlanet((int)PlanetType.Earth);
+        SetActivePlanet((int)PlanetDefType.EARTH);
 
         mActiveGameSave.Prestige(giveDoubleFossils);
 

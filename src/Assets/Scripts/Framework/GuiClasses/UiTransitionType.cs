@@ -1,0 +1,8 @@
+public enum UiTransitionType
+{
+	UseDefault,
+	None,
+	Grow,
+	SlideLeftToRight,
+	SlideRightToLeft
+}

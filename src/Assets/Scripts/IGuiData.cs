@@ -1,0 +1,4 @@
+public interface IGuiData
+{
+	string prefabName { get; set; }
+}

@@ -1,0 +1,5 @@
+public enum SpriteCollectionType
+{
+	Ui,
+	Planet
+}

@@ -1,0 +1,8 @@
+public enum CalloutDirection
+{
+	DIRECTION_ANY,
+	DIRECTION_UP,
+	DIRECTION_DOWN,
+	DIRECTION_LEFT,
+	DIRECTION_RIGHT
+}

@@ -1,0 +1,6 @@
+public enum RewardedAdReason
+{
+	DoubleAwayCoins,
+	ArtifactsReroll,
+	ReduceResearchWaitTime
+}

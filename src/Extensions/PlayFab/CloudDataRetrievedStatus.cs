@@ -1,0 +1,6 @@
+public enum CloudDataRetrievedStatus
+{
+	Success,
+	Fail,
+	CloudDataNewerThanLocalGameSaveVersion
+}

@@ -1,0 +1,6 @@
+public enum GameCenterManagerStatusType
+{
+	SignedOut,
+	SigningIn,
+	SignedIn
+}

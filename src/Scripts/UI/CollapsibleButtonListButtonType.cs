@@ -1,0 +1,7 @@
+public enum CollapsibleButtonListButtonType
+{
+	Settings,
+	DiamondShop,
+	AwardPendingCoins,
+	AdOffer
+}

@@ -1,0 +1,10 @@
+public enum ItemDropType
+{
+	COIN,
+	DIAMOND,
+	PENDING_FOSSIL,
+	ACTIVE_FOSSIL,
+	CORE_SAMPLE,
+	RUBY,
+	MOONSTONE
+}

@@ -1,0 +1,7 @@
+public enum FreeDiamondsListItemType
+{
+	TWITTER,
+	FACEBOOK,
+	MORE_GAMES,
+	TAPJOY_OFFERWALL
+}

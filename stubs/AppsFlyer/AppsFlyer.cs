@@ -1,0 +1,21 @@
+// Stand-in for the AppsFlyer plug-in (install attribution service not available here): each call is printed.
+using System.Collections.Generic;
+using System.Linq;
+
+public static class AppsFlyer {
+	static string sDevKey;
+	static string sAppId;
+
+	public static void setAppsFlyerKey(string key) { sDevKey = key; }
+
+	public static void setAppID(string appId) { sAppId = appId; }
+
+	public static void init(string devKey, string callbackObjectName) {
+		sDevKey = devKey;
+		UnityEngine.Debug.Log("AppsFlyer: init app " + sAppId + " (callbacks to " + callbackObjectName + ")");
+	}
+
+	public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues) {
+		UnityEngine.Debug.Log("AppsFlyer: " + eventName + " {" + string.Join(", ", eventValues.Select(kv => kv.Key + "=" + kv.Value)) + "}");
+	}
+}

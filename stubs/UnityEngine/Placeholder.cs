@@ -1,0 +1,149 @@
+// Stand-in for Unity's scene and prefab files (engine not available here; the game's scenes and prefabs are not
+// in the project). On a placeholder object (a clone of a placeholder prefab or a scene object the host makes with
+// GameObject.CreatePlaceholder) a component's null serialized references are filled before Awake: a field named
+// "...Prefab" gets a placeholder prefab, any other a new child object named after the field, with that component.
+// Array and list lengths (and the few inspector values a job needs) come from Resources/placeholder_layout.txt,
+// lines such as "tk2dUIExtTabContainerBottomLists.tabs = 6".
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholder
+	{
+		const int MAX_DEPTH = 4;
+
+		static Dictionary<string, string> sLayout;
+		static Dictionary<Type, Type> sConcrete = new Dictionary<Type, Type>();
+
+		static Dictionary<string, string> Layout
+		{
+			get
+			{
+				if (sLayout != null) return sLayout;
+				sLayout = new Dictionary<string, string>();
+				string file = Path.Combine(Application.dataPath, "Resources", "placeholder_layout.txt");
+				if (!File.Exists(file)) return sLayout;
+				foreach (string line in File.ReadAllLines(file))
+				{
+					int eq = line.IndexOf('=');
+					if (line.TrimStart().StartsWith("#") || eq < 0) continue;
+					sLayout[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+				}
+				return sLayout;
+			}
+		}
+
+		// a prefab template: an empty object that is never active nor awake, only cloned
+		internal static GameObject CreatePrefab(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.mTemplate = true;
+			go.mPlaceholder = true;
+			return go;
+		}
+
+		static bool IsSerialized(FieldInfo f)
+		{
+			if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || f.Name.Contains("<")) return false;
+			if (f.IsDefined(typeof(HideInInspector), true)) return false;
+			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+		}
+
+		static bool IsReference(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
+
+		static string LayoutValue(Type type, string field)
+		{
+			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
+			{
+				string value;
+				if (Layout.TryGetValue(t.Name + "." + field, out value)) return value;
+			}
+			return null;
+		}
+
+		internal static void Fill(Component c)
+		{
+			GameObject owner = c.gameObject;
+			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f)) continue;
+					Type ft = f.FieldType;
+					string layout = LayoutValue(c.GetType(), f.Name);
+					if (IsReference(ft))
+					{
+						if ((object)f.GetValue(c) == null && owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(owner, f.Name, ft));
+						continue;
+					}
+					Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+					if (element != null && IsReference(element))
+					{
+						ICollection current = (ICollection)f.GetValue(c);
+						if (layout == null || (current != null && current.Count > 0)) continue;
+						int length = int.Parse(layout, CultureInfo.InvariantCulture);
+						IList list = ft.IsArray ? (IList)Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < length; i++)
+						{
+							object item = owner.mPlaceholderDepth < MAX_DEPTH ? Make(owner, string.Format("{0}[{1}]", f.Name, i), element) : null;
+							if (ft.IsArray) list[i] = item;
+							else list.Add(item);
+						}
+						f.SetValue(c, list);
+					}
+					else if (layout != null) f.SetValue(c, ParseValue(layout, ft));
+				}
+			}
+		}
+
+		static object ParseValue(string text, Type type)
+		{
+			if (type == typeof(string)) return text;
+			if (type.IsEnum) return Enum.Parse(type, text);
+			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		}
+
+		// the component a placeholder gets for a type: the type itself, or for an abstract type its nearest
+		// concrete subclass (tk2dBaseSprite -> tk2dSprite: the name without "Base" first, then by name)
+		internal static Type Concrete(Type type)
+		{
+			if (!type.IsAbstract) return type;
+			Type best;
+			if (sConcrete.TryGetValue(type, out best)) return best;
+			int bestRank = int.MaxValue;
+			foreach (Type t in type.Assembly.GetTypes())
+			{
+				if (t.IsAbstract || !type.IsAssignableFrom(t)) continue;
+				int depth = 0;
+				for (Type b = t; b != type; b = b.BaseType) depth++;
+				int rank = depth * 2 + (t.Name == type.Name.Replace("Base", "") ? 0 : 1);
+				if (rank < bestRank || (rank == bestRank && string.CompareOrdinal(t.Name, best.Name) < 0)) { best = t; bestRank = rank; }
+			}
+			sConcrete[type] = best;
+			return best;
+		}
+
+		// a "...Prefab" field gets a template, any other field a child object, with the field's component
+		static object Make(GameObject owner, string name, Type type)
+		{
+			type = Concrete(type);
+			if (type == null) return null;
+			GameObject go;
+			if (name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase)) go = CreatePrefab(name);
+			else
+			{
+				go = new GameObject(name);
+				go.mPlaceholder = true;
+				go.transform.SetParent(owner.transform, false);
+			}
+			go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;
+			if (type == typeof(GameObject)) return go;
+			return go.AddComponent(type);
+		}
+	}
+}
