@@ -38,8 +38,8 @@ namespace DarkTonic.MasterAudio {
 	}
 
 	public class PlaylistController {
-		// The one playlist controller of the game's audio set-up.
-		public static readonly List<PlaylistController> Instances = new List<PlaylistController> { new PlaylistController() };
+		// The one playlist controller of the game's audio set-up, starting on the mixer's first playlist.
+		public static readonly List<PlaylistController> Instances = new List<PlaylistController> { new PlaylistController { PlaylistName = MasterAudio.FIRST_PLAYLIST } };
 
 		public string PlaylistName { get; private set; }
 		public string CurrentSong { get; private set; }
@@ -57,7 +57,8 @@ namespace DarkTonic.MasterAudio {
 
 	public class MasterAudio {
 		// The mixer's playlists, as the game's audio set-up configured them.
-		static readonly List<Playlist> sPlaylists = new List<Playlist> { new Playlist("GameMusic", "bg_music") };
+		internal const string FIRST_PLAYLIST = "GameMusic";
+		static readonly List<Playlist> sPlaylists = new List<Playlist> { new Playlist(FIRST_PLAYLIST, "bg_music") };
 		static readonly Dictionary<string, float> sBusVolumes = new Dictionary<string, float>();
 		internal static int sMixerRun;
 

@@ -91,7 +91,7 @@ namespace UnityEngine
 		{
 			Texture t = new Texture();
 			byte[] head = new byte[24];
-			using (FileStream s = File.OpenRead(file)) s.Read(head, 0, head.Length);
+			using (FileStream s = File.OpenRead(file)) s.ReadAtLeast(head, head.Length, false);
 			if (head[1] == 'P' && head[2] == 'N' && head[3] == 'G')
 			{
 				t.width = (head[16] << 24) | (head[17] << 16) | (head[18] << 8) | head[19];

@@ -25,10 +25,31 @@ namespace UnityEngine.SocialPlatforms {
 		public string userName { get { return Environment.UserName; } }
 		public string id { get { return "local-" + Environment.UserName; } }
 
+		// Like a platform's sign-in, the answer comes in a later frame.
 		public void Authenticate(Action<bool> callback) {
-			authenticated = true;
-			Debug.Log("Social: signed in as local player " + userName);
-			if (callback != null) callback(true);
+			SocialCallbacks.Post(() => {
+				authenticated = true;
+				Debug.Log("Social: signed in as local player " + userName);
+				if (callback != null) callback(true);
+			});
+		}
+	}
+
+	class SocialCallbacks : MonoBehaviour {
+		static SocialCallbacks sInstance;
+		readonly Queue<Action> mPending = new Queue<Action>();
+
+		public static void Post(Action action) {
+			if (sInstance == null) {
+				GameObject go = new GameObject("SocialPlatformCallbacks");
+				DontDestroyOnLoad(go);
+				sInstance = go.AddComponent<SocialCallbacks>();
+			}
+			sInstance.mPending.Enqueue(action);
+		}
+
+		void Update() {
+			while (mPending.Count > 0) mPending.Dequeue()();
 		}
 	}
 
