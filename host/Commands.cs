@@ -81,6 +81,7 @@ namespace TapTapDig.Host
 			GameObject go = Find(path);
 			tk2dUIItem[] items = go == null ? new tk2dUIItem[0] : go.GetComponents<tk2dUIItem>();
 			if (items.Length == 0) throw new ArgumentException("no tappable item at " + path);
+			Input.SetPointer(go.transform.position, true);
 			items[0].SimulateTap();
 		}
 

@@ -138,6 +138,7 @@ public class GameHud : MonoBehaviour
 	void Awake()
 	{
         mCurPlanetDef = PlayerDataManager.Instance.activePlanetDef;
+        bottomLists.Initialize();
 
         // Handle iphone X UI placements
         if(Helpers.isIphoneX)

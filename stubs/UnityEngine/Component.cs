@@ -8,7 +8,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject mGameObject;
-		internal bool mAwoken;
+		internal bool mAwoken;          // Awake begun (a component is awoken once)
+		internal bool mAwakeDone;       // Awake returned: OnEnable may follow
 		internal bool mStarted;
 		internal bool mEnabledCalled;
 
@@ -26,6 +27,8 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
+		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -39,7 +42,7 @@ namespace UnityEngine
 			{
 				if (mEnabled == value) return;
 				mEnabled = value;
-				if (mGameObject == null || !mAwoken || !mGameObject.activeInHierarchy) return;
+				if (mGameObject == null || !mAwakeDone || !mGameObject.activeInHierarchy) return;
 				if (value && !mEnabledCalled) { mEnabledCalled = true; EngineLoop.Send(this, "OnEnable"); }
 				else if (!value && mEnabledCalled) { mEnabledCalled = false; EngineLoop.Send(this, "OnDisable"); }
 			}

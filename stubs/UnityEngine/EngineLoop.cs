@@ -69,6 +69,15 @@ namespace UnityEngine
 			}
 		}
 
+		// GameObject.SendMessage: the one-argument form of the method, else the one without; true if there was one
+		internal static bool SendMessage(Component target, string method, object value)
+		{
+			bool hasOne = FindMethod(target.GetType(), method, 1) != null;
+			if (!hasOne && FindMethod(target.GetType(), method, 0) == null) return false;
+			Send(target, method, hasOne ? new object[] { value } : null);
+			return true;
+		}
+
 		static void SendToAll(string method, object[] args)
 		{
 			foreach (GameObject go in GameObject.sAll.ToArray())
@@ -95,9 +104,10 @@ namespace UnityEngine
 				{
 					c.mAwoken = true;
 					Send(c, "Awake");
+					c.mAwakeDone = true;
 				}
 				Behaviour b = c as Behaviour;
-				if (b != null && b.enabled && !c.mEnabledCalled && !c.mDestroyed && go.activeInHierarchy)
+				if (b != null && b.enabled && c.mAwakeDone && !c.mEnabledCalled && !c.mDestroyed && go.activeInHierarchy)
 				{
 					c.mEnabledCalled = true;
 					Send(c, "OnEnable");
@@ -163,7 +173,7 @@ namespace UnityEngine
 
 		static bool IsRunning(Component c)
 		{
-			return !c.mDestroyed && c.mAwoken && ((Behaviour)c).enabled && c.gameObject.activeInHierarchy;
+			return !c.mDestroyed && c.mAwakeDone && ((Behaviour)c).enabled && c.gameObject.activeInHierarchy;
 		}
 
 		static void CallAll(GameObject[] objects, string method)

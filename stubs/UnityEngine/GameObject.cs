@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
 	public sealed class GameObject : Object
 	{
 		// every live object, scene objects and prefab templates alike, in creation order
@@ -165,6 +167,19 @@ namespace UnityEngine
 		}
 
 		#endregion
+
+		// calls the method on every MonoBehaviour of the object (with the value when the method takes one)
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in mComponents.ToArray())
+				if (c is MonoBehaviour && !c.mDestroyed) received |= EngineLoop.SendMessage(c, methodName, value);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError(string.Format("SendMessage {0} has no receiver!", methodName));
+		}
 
 		#region Find
 

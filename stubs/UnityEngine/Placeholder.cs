@@ -1,9 +1,11 @@
 // Stand-in for Unity's scene and prefab files (engine not available here; the game's scenes and prefabs are not
 // in the project). On a placeholder object (a clone of a placeholder prefab or a scene object the host makes with
 // GameObject.CreatePlaceholder) a component's null serialized references are filled before Awake: a field named
-// "...Prefab" gets a placeholder prefab, any other a new child object named after the field, with that component.
+// "...Prefab" gets a placeholder prefab, any other a new child object named after the field, with that component;
+// as Unity's serializer leaves them, strings, lists and arrays are never null and [Serializable] classes exist.
 // Array and list lengths (and the few inspector values a job needs) come from Resources/placeholder_layout.txt,
-// lines such as "tk2dUIExtTabContainerBottomLists.tabs = 6".
+// lines such as "tk2dUIExtTabContainerBottomLists.tabs = 6"; "Owner.field.member = value" sets a member of the
+// component made for Owner's field; a reference's value names an object above it (the nearest of that name).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +21,9 @@ namespace UnityEngine
 
 		static Dictionary<string, string> sLayout;
 		static Dictionary<Type, Type> sConcrete = new Dictionary<Type, Type>();
+		// "Owner.field" keys of the component Make is adding, for lines "Owner.field.member = value"
+		static List<string> sFieldKeys;
+		static Type sFieldType;
 
 		static Dictionary<string, string> Layout
 		{
@@ -56,49 +61,77 @@ namespace UnityEngine
 
 		static bool IsReference(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
-		static string LayoutValue(Type type, string field)
+		static string LayoutValue(Type type, string field, List<string> fieldKeys)
 		{
+			string value;
+			if (fieldKeys != null)
+				foreach (string key in fieldKeys)
+					if (Layout.TryGetValue(key + "." + field, out value)) return value;
 			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
-			{
-				string value;
 				if (Layout.TryGetValue(t.Name + "." + field, out value)) return value;
-			}
+			return null;
+		}
+
+		// a reference given by the layout: the nearest object of that name above (or at) the component's object
+		static object FindAbove(GameObject from, string name, Type type)
+		{
+			for (Transform t = from.transform; t != null; t = t.parent)
+				if (t.name == name) return type == typeof(GameObject) ? (object)t.gameObject : t.gameObject.GetComponent(type);
 			return null;
 		}
 
 		internal static void Fill(Component c)
 		{
 			GameObject owner = c.gameObject;
+			List<string> fieldKeys = null;
+			if (sFieldType == c.GetType())
+			{
+				fieldKeys = sFieldKeys;
+				sFieldKeys = null;
+				sFieldType = null;
+			}
 			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!IsSerialized(f)) continue;
 					Type ft = f.FieldType;
-					string layout = LayoutValue(c.GetType(), f.Name);
+					string layout = LayoutValue(c.GetType(), f.Name, fieldKeys);
 					if (IsReference(ft))
 					{
-						if ((object)f.GetValue(c) == null && owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(owner, f.Name, ft));
+						if ((object)f.GetValue(c) != null) continue;
+						if (layout != null) f.SetValue(c, FindAbove(owner, layout, ft));
+						else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft));
 						continue;
 					}
 					Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-					if (element != null && IsReference(element))
+					if (element != null)
 					{
 						ICollection current = (ICollection)f.GetValue(c);
-						if (layout == null || (current != null && current.Count > 0)) continue;
-						int length = int.Parse(layout, CultureInfo.InvariantCulture);
-						IList list = ft.IsArray ? (IList)Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(ft);
-						for (int i = 0; i < length; i++)
-						{
-							object item = owner.mPlaceholderDepth < MAX_DEPTH ? Make(owner, string.Format("{0}[{1}]", f.Name, i), element) : null;
-							if (ft.IsArray) list[i] = item;
-							else list.Add(item);
-						}
-						f.SetValue(c, list);
+						if (current != null && (current.Count > 0 || layout == null)) continue;
+						f.SetValue(c, MakeList(c, f.Name, ft, element, IsReference(element) && layout != null ? int.Parse(layout, CultureInfo.InvariantCulture) : 0));
 					}
 					else if (layout != null) f.SetValue(c, ParseValue(layout, ft));
+					else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+					else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+						&& ft.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+						f.SetValue(c, Activator.CreateInstance(ft));
 				}
 			}
+		}
+
+		// as Unity's serializer leaves them: a list or array is never null; a reference list gets its layout length
+		static IList MakeList(Component ownerComponent, string name, Type listType, Type element, int length)
+		{
+			GameObject owner = ownerComponent.gameObject;
+			IList list = listType.IsArray ? (IList)Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(listType);
+			for (int i = 0; i < length; i++)
+			{
+				object item = owner.mPlaceholderDepth < MAX_DEPTH ? Make(ownerComponent, name, string.Format("{0}[{1}]", name, i), element) : null;
+				if (listType.IsArray) list[i] = item;
+				else list.Add(item);
+			}
+			return list;
 		}
 
 		static object ParseValue(string text, Type type)
@@ -129,8 +162,9 @@ namespace UnityEngine
 		}
 
 		// a "...Prefab" field gets a template, any other field a child object, with the field's component
-		static object Make(GameObject owner, string name, Type type)
+		static object Make(Component ownerComponent, string field, string name, Type type)
 		{
+			GameObject owner = ownerComponent.gameObject;
 			type = Concrete(type);
 			if (type == null) return null;
 			GameObject go;
@@ -143,7 +177,14 @@ namespace UnityEngine
 			}
 			go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;
 			if (type == typeof(GameObject)) return go;
-			return go.AddComponent(type);
+			List<string> keys = new List<string>();
+			for (Type t = ownerComponent.GetType(); t != null && t != typeof(Component); t = t.BaseType) keys.Add(t.Name + "." + field);
+			sFieldKeys = keys;
+			sFieldType = type;
+			Component made = go.AddComponent(type);
+			sFieldKeys = null;
+			sFieldType = null;
+			return made;
 		}
 	}
 }

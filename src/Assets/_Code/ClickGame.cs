@@ -188,6 +188,7 @@ public class ClickGame : Singleton<ClickGame>
 		mCurPlanetData = mCurPlanetDef.planetData;
 		
 		Helpers.CreateInstance<ObjectPool>( objectPoolPrefab );
+		dirtBlocksClickAreaUiItem.OnClick += HandleDirtBlocksClickAreaClicked;
 		mGameHud = Helpers.CreateInstance<GameHud>( gameHudPrefab, GameObject.Find("Cameras").transform );
 		
 		mDirtTopArea = Helpers.CreateInstance<DirtTopArea>( dirtTopAreaPrefab, isoTileHandler.transform );
