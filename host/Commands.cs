@@ -64,14 +64,17 @@ namespace TapTapDig.Host
 			foreach (Transform child in go.transform) Collect(child.gameObject, list);
 		}
 
-		// by full path, by the end of a path, else by name
+		// by full path, by the end of a path, else by name; "PATH#N" is the N-th (from 1) of the objects PATH matches
 		public static GameObject Find(string path)
 		{
+			int hash = path.LastIndexOf('#'), n = 1;
+			if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+			else n = 1;
 			List<GameObject> all = ActiveObjects();
-			GameObject found = all.Find(go => PathOf(go) == path);
-			if (found == null) found = all.Find(go => PathOf(go).EndsWith("/" + path));
-			if (found == null) found = all.Find(go => go.name == path);
-			return found;
+			List<GameObject> found = all.FindAll(go => PathOf(go) == path);
+			if (found.Count == 0) found = all.FindAll(go => PathOf(go).EndsWith("/" + path));
+			if (found.Count == 0) found = all.FindAll(go => go.name == path);
+			return n >= 1 && n <= found.Count ? found[n - 1] : null;
 		}
 
 		#endregion
@@ -81,8 +84,25 @@ namespace TapTapDig.Host
 			GameObject go = Find(path);
 			tk2dUIItem[] items = go == null ? new tk2dUIItem[0] : go.GetComponents<tk2dUIItem>();
 			if (items.Length == 0) throw new ArgumentException("no tappable item at " + path);
+			GameObject cover = Cover(go);
+			if (cover != null) { Console.WriteLine("tap: " + path + " is covered by " + PathOf(cover)); return; }
+			foreach (BoxCollider collider in go.GetComponents<BoxCollider>())
+				if (!collider.enabled) { Console.WriteLine("tap: " + path + " is disabled (its collider is off)"); return; }
 			Input.SetPointer(go.transform.position, true);
 			items[0].SimulateTap();
+		}
+
+		// as tk2d's touch ray stops at the nearest collider: an open popup's or dialog's full-screen overlay (a sliced
+		// sprite the size of the screen, with its collider) takes the taps meant for the items behind it (larger z)
+		static GameObject Cover(GameObject go)
+		{
+			foreach (GameObject o in ActiveObjects())
+			{
+				foreach (tk2dSlicedSprite s in o.GetComponents<tk2dSlicedSprite>())
+					if (s.enabled && s.dimensions.x >= UnityEngine.Screen.width && s.dimensions.y >= UnityEngine.Screen.height
+						&& o.transform.position.z < go.transform.position.z) return o;
+			}
+			return null;
 		}
 
 		// calls an SROptions method (by name or display name), or sets/prints a property
@@ -102,7 +122,7 @@ namespace TapTapDig.Host
 			Console.WriteLine(parts[0] + " = " + p.GetValue(options));
 		}
 
-		// each active object's path with its visible text, and each tappable item
+		// each active object's path with its visible text (and Spine animation), and each tappable item
 		public static string Screen()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -115,6 +135,8 @@ namespace TapTapDig.Host
 					string value = text == null ? null : (string)text.GetValue(c);
 					if (!string.IsNullOrEmpty(value)) sb.AppendFormat("{0}: \"{1}\"\n", PathOf(go), value.Replace("\n", "\\n"));
 					if (c is tk2dUIItem) sb.AppendFormat("{0} [tap]\n", PathOf(go));
+					Spine.TrackEntry anim = c is Spine.Unity.SkeletonAnimation ? ((Spine.Unity.SkeletonAnimation)c).state.GetCurrent(0) : null;
+					if (anim != null) sb.AppendFormat("{0}: animation \"{1}\"\n", PathOf(go), anim.animationName);
 				}
 			}
 			return sb.ToString();

@@ -288,6 +288,13 @@ namespace DG.Tweening
 
 		internal static void Remove(Tween t) { sTweens.Remove(t); }
 
+		public static int KillAll(bool complete = false)
+		{
+			Tween[] all = sTweens.ToArray();
+			foreach (Tween t in all) t.Kill(complete);
+			return all.Length;
+		}
+
 		// The frame loop's tween step: top-level tweens and sequences advance by the frame's time
 		public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
 		{

@@ -59,6 +59,10 @@ namespace Spine {
 
 namespace Spine.Unity {
 	public class SkeletonAnimation : UnityEngine.MonoBehaviour {
+		// the inspector's starting animation, set on track 0 when the component wakes
+		[UnityEngine.SerializeField] string _animationName;
+		public bool loop;
+
 		Spine.AnimationState mState;
 		Skeleton mSkeleton;
 
@@ -68,6 +72,7 @@ namespace Spine.Unity {
 		void Awake() {
 			mState = new Spine.AnimationState();
 			mSkeleton = new Skeleton();
+			if (!string.IsNullOrEmpty(_animationName)) mState.SetAnimation(0, _animationName, loop);
 		}
 
 		void Update() {

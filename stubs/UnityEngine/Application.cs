@@ -30,9 +30,10 @@ namespace UnityEngine
 		// host side: where the game's Assets folder is, when it can't be found from the working directory
 		public static void SetDataPath(string path) { sDataPath = path.Replace('\\', '/').TrimEnd('/'); }
 
-		static string FindDataPath()
+		// from the working directory, the program's folder, else this source file's folder (a build out of the tree)
+		static string FindDataPath([System.Runtime.CompilerServices.CallerFilePath] string source = "")
 		{
-			foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Path.GetDirectoryName(source) })
 			{
 				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 				{

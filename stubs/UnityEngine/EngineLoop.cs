@@ -348,7 +348,26 @@ namespace UnityEngine
 			GameObject.sAll.Remove(go);
 		}
 
-		// host/test side: every object goes (OnDestroy sent), with pending calls; time starts again
+		// the MonoBehaviour classes' static fields as a new run (a new process) finds them: noted at the first reset,
+		// put back at each later one
+		static List<KeyValuePair<FieldInfo, object>> sStatics;
+
+		static void ResetStatics()
+		{
+			if (sStatics != null)
+			{
+				foreach (KeyValuePair<FieldInfo, object> e in sStatics) e.Key.SetValue(null, e.Value);
+				return;
+			}
+			sStatics = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in typeof(MonoBehaviour).Assembly.GetTypes())
+				if (typeof(MonoBehaviour).IsAssignableFrom(t) && !t.ContainsGenericParameters)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) sStatics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+		}
+
+		// host/test side: every object goes (OnDestroy sent), with pending calls, tweens and scene handlers; time and the
+		// MonoBehaviours' static fields start again
 		public static void Reset()
 		{
 			foreach (GameObject go in GameObject.sAll.ToArray())
@@ -356,6 +375,9 @@ namespace UnityEngine
 			sInvokes.Clear();
 			sCoroutines.Clear();
 			sDestroys.Clear();
+			DG.Tweening.DOTween.KillAll();
+			SceneManager.Reset();
+			ResetStatics();
 			Time.Reset();
 		}
 

@@ -5,7 +5,8 @@
 // as Unity's serializer leaves them, strings, lists and arrays are never null and [Serializable] classes exist.
 // Array and list lengths (and the few inspector values a job needs) come from Resources/placeholder_layout.txt,
 // lines such as "tk2dUIExtTabContainerBottomLists.tabs = 6"; "Owner.field.member = value" sets a member of the
-// component made for Owner's field; a reference's value names an object above it (the nearest of that name).
+// component made for Owner's field; a reference's value names an object above it (the nearest of that name);
+// "Owner.tabs[1] + Component" gives the object made for that field (or element) one more component.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ namespace UnityEngine
 		const int MAX_DEPTH = 4;
 
 		static Dictionary<string, string> sLayout;
+		static Dictionary<string, List<string>> sExtra;
 		static Dictionary<Type, Type> sConcrete = new Dictionary<Type, Type>();
 		// "Owner.field" keys of the component Make is adding, for lines "Owner.field.member = value"
 		static List<string> sFieldKeys;
@@ -31,12 +33,21 @@ namespace UnityEngine
 			{
 				if (sLayout != null) return sLayout;
 				sLayout = new Dictionary<string, string>();
+				sExtra = new Dictionary<string, List<string>>();
 				string file = Path.Combine(Application.dataPath, "Resources", "placeholder_layout.txt");
 				if (!File.Exists(file)) return sLayout;
 				foreach (string line in File.ReadAllLines(file))
 				{
 					int eq = line.IndexOf('=');
-					if (line.TrimStart().StartsWith("#") || eq < 0) continue;
+					int plus = line.IndexOf('+');
+					if (line.TrimStart().StartsWith("#")) continue;
+					if (eq < 0 && plus > 0)
+					{
+						string key = line.Substring(0, plus).Trim();
+						if (!sExtra.ContainsKey(key)) sExtra[key] = new List<string>();
+						sExtra[key].Add(line.Substring(plus + 1).Trim());
+					}
+					if (eq < 0) continue;
 					sLayout[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
 				}
 				return sLayout;
@@ -72,12 +83,16 @@ namespace UnityEngine
 			return null;
 		}
 
-		// a reference given by the layout: the nearest object of that name above (or at) the component's object
+		// a reference given by the layout: the nearest object of that name above (or at) the component's object,
+		// else a child of that name (one made for an earlier field: two fields on one object of the prefab)
 		static object FindAbove(GameObject from, string name, Type type)
 		{
-			for (Transform t = from.transform; t != null; t = t.parent)
-				if (t.name == name) return type == typeof(GameObject) ? (object)t.gameObject : t.gameObject.GetComponent(type);
-			return null;
+			Transform found = null;
+			for (Transform t = from.transform; t != null && found == null; t = t.parent)
+				if (t.name == name) found = t;
+			if (found == null) found = from.transform.Find(name);
+			if (found == null) return null;
+			return type == typeof(GameObject) ? (object)found.gameObject : found.gameObject.GetComponent(type);
 		}
 
 		internal static void Fill(Component c)
@@ -100,7 +115,15 @@ namespace UnityEngine
 					if (IsReference(ft))
 					{
 						if ((object)f.GetValue(c) != null) continue;
-						if (layout != null) f.SetValue(c, FindAbove(owner, layout, ft));
+						if (layout != null)
+						{
+							// a component that the lookup adds takes the "Owner.field.member" lines, as a made one does
+							sFieldKeys = FieldKeys(c, f.Name);
+							sFieldType = Concrete(ft);
+							f.SetValue(c, FindAbove(owner, layout, ft));
+							sFieldKeys = null;
+							sFieldType = null;
+						}
 						else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft));
 						continue;
 					}
@@ -161,6 +184,13 @@ namespace UnityEngine
 			return best;
 		}
 
+		static List<string> FieldKeys(Component ownerComponent, string field)
+		{
+			List<string> keys = new List<string>();
+			for (Type t = ownerComponent.GetType(); t != null && t != typeof(Component); t = t.BaseType) keys.Add(t.Name + "." + field);
+			return keys;
+		}
+
 		// a "...Prefab" field gets a template, any other field a child object, with the field's component
 		static object Make(Component ownerComponent, string field, string name, Type type)
 		{
@@ -177,13 +207,15 @@ namespace UnityEngine
 			}
 			go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;
 			if (type == typeof(GameObject)) return go;
-			List<string> keys = new List<string>();
-			for (Type t = ownerComponent.GetType(); t != null && t != typeof(Component); t = t.BaseType) keys.Add(t.Name + "." + field);
-			sFieldKeys = keys;
+			sFieldKeys = FieldKeys(ownerComponent, field);
 			sFieldType = type;
 			Component made = go.AddComponent(type);
 			sFieldKeys = null;
 			sFieldType = null;
+			List<string> extra;
+			for (Type t = ownerComponent.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+				if (sExtra.TryGetValue(t.Name + "." + name, out extra))
+					foreach (string component in extra) go.AddComponent(type.Assembly.GetType(component, true));
 			return made;
 		}
 	}

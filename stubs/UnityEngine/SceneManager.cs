@@ -49,6 +49,13 @@ namespace UnityEngine.SceneManagement
 			sPending = sceneName;
 		}
 
+		// a new run (EngineLoop.Reset): no scene pending, no handlers of the last run's objects
+		internal static void Reset()
+		{
+			sPending = null;
+			sceneLoaded = null;
+		}
+
 		// at the end of a frame: the old scene's objects go (less those kept by DontDestroyOnLoad), the new
 		// scene's builder runs, its objects awake, then sceneLoaded is raised
 		internal static void LoadPending()

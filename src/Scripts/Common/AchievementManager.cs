@@ -117,6 +117,11 @@ public class AchievementManager
 			mAchievementDataByGameStatType.Remove(gameStatType);
 		}
 
+		if (leveledUpAnyAchievements)
+		{
+			mPlayerDataManager.SetFlag(FlagType.SHOW_ACHIEVEMENT_LIST_ITEMS);
+		}
+
 		if (leveledUpAnyAchievements && OnAchievementLeveledUp != null)
 		{
 			OnAchievementLeveledUp();

@@ -230,6 +230,8 @@ public class AdMediationManagerMobile : IAdMediationManager
 				}
 			}
 
+			Singleton<PlayerDataManager>.Instance.SetFlag(FlagType.SHOW_AD_REWARD_LIST_ITEMS);
+
 			if (OnRewardedVideoWatched != null)
 			{
 				OnRewardedVideoWatched();

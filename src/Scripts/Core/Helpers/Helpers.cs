@@ -90,7 +90,7 @@ public static class Helpers
         s_stringBuilder.Length = 0;
         float minutes = Mathf.Floor(timeInSeconds / (60));
         timeInSeconds -= minutes * (60);
-        float seconds = timeInSeconds;
+        float seconds = showDecimal ? timeInSeconds : Mathf.Floor(timeInSeconds);
 
         if (minutes < 10)
         {

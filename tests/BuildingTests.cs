@@ -1,0 +1,112 @@
+using UnityEngine;
+using Xunit;
+
+namespace TapTapDig.Tests
+{
+	// Buildings (the third bottom list): built for diamonds, finished after their build time, or sooner for an ad
+	public class BuildingTests
+	{
+		const string WORKSHOP = "listItemPrefab(Clone)#1";
+
+		[Fact]
+		public void BuildingShowsTimeRemainingAndAppliesItsBonusWhenBuilt()
+		{
+			OpenBuildings(100);
+			double multiplier = Stat(PlayerStatType.DamageMultiplierBuildingsAllDiggers);
+			Build(WORKSHOP);
+			Assert.True(Game.Data.GetBuildingData(0).isBeingBuilt);
+			Assert.Equal(90, Game.Data.curDiamonds);
+			Assert.Contains("timeRemainingLabel: \"0:00:59:5", Game.Screen());
+
+			Time.timeScale = 50f; // one hour of game time in 72 s
+			Game.Wait(80);
+			Time.timeScale = 1f;
+			Assert.False(Game.Data.GetBuildingData(0).isBeingBuilt);
+			Assert.Equal(1, Game.Data.GetBuildingData(0).level);
+			Assert.Equal(multiplier + 0.1, Stat(PlayerStatType.DamageMultiplierBuildingsAllDiggers), 6);
+			Assert.DoesNotContain("timeRemainingLabel", Game.Screen());
+
+			Game.Tap("dpsUiItem");
+			Assert.Contains("Damage buildings all diggers: 1.1", Game.Screen());
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void WatchingTheAdFinishesTheBuildingAndWaitsBeforeTheNextOffer()
+		{
+			OpenBuildings(100);
+			Build(WORKSHOP);
+			Game.Tap(WORKSHOP + "/watchAdButtonUiItem");
+			Game.Tap("PopupDecreaseBuildingBuildTimeWithAd(Clone)/yesButton");
+			Game.Wait(2);
+			Assert.Equal(1, Game.Data.GetBuildingData(0).level);
+			Assert.False(Game.Data.GetBuildingData(0).isBeingBuilt);
+
+			// the next building's ad offer is off until its interval has passed
+			Dismiss();
+			Build(WORKSHOP);
+			Game.Tap(WORKSHOP + "/watchAdButtonUiItem");
+			Assert.False(Game.Shows("PopupDecreaseBuildingBuildTimeWithAd(Clone)"));
+			Assert.True(Game.Data.GetBuildingData(0).isBeingBuilt);
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void OnlyOneBuildingIsBuiltAtATime()
+		{
+			OpenBuildings(100);
+			Build(WORKSHOP);
+			Game.Tap("listItemPrefab(Clone)#2/levelUpButtonUiItem");
+			Assert.Contains("Another building", Game.Screen());
+			Assert.False(Game.Data.GetBuildingData(1).isBeingBuilt);
+			Assert.Equal(90, Game.Data.curDiamonds);
+		}
+
+		[Fact]
+		public void BuildTimeCarriesOverARestart()
+		{
+			OpenBuildings(100);
+			Build(WORKSHOP);
+			Game.Start(keepSave: true);
+			Assert.True(Game.Data.GetBuildingData(0).isBeingBuilt);
+			Time.timeScale = 50f;
+			Game.Wait(80);
+			Time.timeScale = 1f;
+			Assert.Equal(1, Game.Data.GetBuildingData(0).level);
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		static double Stat(PlayerStatType stat) { return Singleton<ClickGame>.Instance.player.ReadStat(stat); }
+
+		static void OpenBuildings(int diamonds)
+		{
+			Game.Start();
+			Game.Wait(3);
+			Game.Tap("acceptButton");
+			Game.Data.AwardDiamonds(diamonds);
+			Game.Wait(1);
+			Dismiss();
+			Game.Tap("tabs[2]");
+			Game.Wait(1);
+			Dismiss();
+		}
+
+		static void Build(string item)
+		{
+			Game.Tap(item + "/levelUpButtonUiItem");
+			Game.Tap("DialogYesNoCurrency(Clone)/yesButton");
+			Game.Wait(2);
+			Dismiss();
+		}
+
+		// closes the tutorial callouts and achievement popups that come up on the way
+		static void Dismiss()
+		{
+			for (int i = 0; i < 5 && Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"); i++)
+			{
+				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
+				Game.Wait(1);
+			}
+		}
+	}
+}

@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using TapTapDig.Host;
+using UnityEngine;
+using Xunit;
+
+namespace TapTapDig.Tests
+{
+	public class SaveTests
+	{
+		const string NORMAL = GameSaveManager.PLAYER_PREFS_NORMAL_KEY_NAME;
+		const string BACKUP = GameSaveManager.PLAYER_PREFS_BACKUP_KEY_NAME;
+
+		static void DismissCallouts()
+		{
+			while (Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"))
+			{
+				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
+				Game.Wait(1);
+			}
+		}
+
+		// digs the first layer, then hires the first digger with money the test gives itself
+		static void DigAndHireADigger()
+		{
+			Game.Start();
+			Game.Wait(1);
+			Game.Tap("acceptButton");
+			Game.Tap("dirtBlocksClickAreaUiItem", 10);
+			Game.Wait(3);
+			Game.Data.AwardMoney(20);
+			DismissCallouts();
+			Game.Tap("tabs[1]");
+			DismissCallouts();
+			Game.Tap("diggersListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/upgradeButtonUiItem");
+			Assert.Equal(1, Game.Data.GetDiggerData(0).level);
+		}
+
+		static GameSave LoadSave(string base64, out DataAccount account)
+		{
+			account = null;
+			GameSave save = null;
+			Assert.True(GameSaveManager.ExtractSaveDataFromBase64String(base64, ref account, ref save));
+			return save;
+		}
+
+		[Fact]
+		public void QuitThenStartAgainKeepsMoneyDiggerAndDepth()
+		{
+			DigAndHireADigger();
+			double money = Game.Data.curMoney;
+			int layerId = Game.Data.activePlanetData.curLayerId;
+			Assert.True(layerId > 0);
+			Commands.Quit();
+
+			Game.Start(keepSave: true);
+
+			Assert.Equal(money, Game.Data.curMoney);
+			Assert.Equal(1, Game.Data.GetDiggerData(0).level);
+			Assert.Equal(layerId, Game.Data.activePlanetData.curLayerId);
+			Assert.False(Game.Shows("acceptButton"));
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void ADamagedNormalSaveStartsFromTheBackup()
+		{
+			DigAndHireADigger();
+			double money = Game.Data.curMoney;
+			Commands.Quit();
+			string normal = PlayerPrefs.GetString(NORMAL);
+			PlayerPrefs.SetString(NORMAL, normal.Substring(0, normal.Length / 2));
+			PlayerPrefs.Save();
+
+			Game.Start(keepSave: true);
+
+			Assert.Equal(money, Game.Data.curMoney);
+			Assert.Equal(1, Game.Data.GetDiggerData(0).level);
+			Assert.Equal(PlayerPrefs.GetString(BACKUP), PlayerPrefs.GetString(NORMAL));
+		}
+
+		[Fact]
+		public void AVersion8SaveIsUpdatedToVersion9AndLoads()
+		{
+			Game.Start();
+			Game.Data.AwardMoney(12.6);
+			Commands.Quit();
+
+			// take away what version 9 added (UpdateTo9) and mark the save as version 8
+			DataAccount account;
+			GameSave save = LoadSave(PlayerPrefs.GetString(NORMAL), out account);
+			account.saveFileVersion = 8;
+			save.planetData.RemoveAt(1);
+			save.statsData.Data.RemoveRange(save.statsData.Data.Count - 4, 4);
+			save.achievementData.RemoveAt(save.achievementData.Count - 1);
+			save.adRewardData.RemoveRange(save.adRewardData.Count - 5, 5);
+			save.lunarUpgradeData = null;
+			save.moonstoneDropData = null;
+			int numStats = Enum.GetValues(typeof(GameStatType)).Length;
+			MemoryStream stream = new MemoryStream();
+			new BinaryFormatter().Serialize(stream, account);
+			new BinaryFormatter().Serialize(stream, save);
+			PlayerPrefs.SetString(NORMAL, Convert.ToBase64String(stream.ToArray()));
+			PlayerPrefs.Save();
+
+			TextWriter console = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try { Game.Start(keepSave: true); }
+			finally { Console.SetOut(console); }
+
+			Assert.Contains("GameSaveUpdates - updating from version [8] to version [9]", log.ToString());
+			Assert.Equal(9, Game.Data.gameSaveVersion);
+			Assert.Equal(13, Game.Data.curMoney);
+			Assert.False(Game.Data.GetPlanetData(1).isUnlocked);
+			Assert.Equal(0, EngineLoop.exceptionCount);
+			Commands.Quit();
+			save = LoadSave(PlayerPrefs.GetString(NORMAL), out account);
+			Assert.Equal(9, account.saveFileVersion);
+			Assert.Equal(numStats, save.statsData.Data.Count);
+			Assert.NotNull(save.moonstoneDropData);
+			Assert.NotNull(save.lunarUpgradeData);
+		}
+	}
+}
