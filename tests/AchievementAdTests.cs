@@ -86,7 +86,7 @@ namespace TapTapDig.Tests
 			Game.Wait(2);
 			string screen = Game.Screen();
 			Assert.Contains("adOfferMultiplierLabel: \"x2\"", screen);
-			Assert.Contains("adOfferMultiplierTimeRemainingLabel: \"04:5", screen);
+			Assert.Matches("adOfferMultiplierTimeRemainingLabel: \"04:5[0-9]\"", screen);
 			Player player = ClickGame.Instance.player;
 			Assert.Equal(2, Math.Max(player.damageMultiplierAdOffers, player.moneyMultiplierAdOffers), 6);
 			Assert.Equal(1, Game.Data.ReadStat(GameStatType.ADS_WATCHED));
@@ -115,6 +115,7 @@ namespace TapTapDig.Tests
 			prev.SetValue(Game.Data, ((DateTime)prev.GetValue(Game.Data)).AddSeconds(-121));
 			EngineLoop.SendApplicationPause(false);
 			Game.Wait(1);
+			Dismiss();
 			double pending = Game.Data.pendingAwayCoins;
 			Assert.True(pending > 0);
 			Game.Tap("awardPendingCoinsButton");

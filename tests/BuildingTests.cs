@@ -6,7 +6,7 @@ namespace TapTapDig.Tests
 	// Buildings (the third bottom list): built for diamonds, finished after their build time, or sooner for an ad
 	public class BuildingTests
 	{
-		const string WORKSHOP = "listItemPrefab(Clone)#1";
+		const int WORKSHOP = 1;
 
 		[Fact]
 		public void BuildingShowsTimeRemainingAndAppliesItsBonusWhenBuilt()
@@ -16,7 +16,7 @@ namespace TapTapDig.Tests
 			Build(WORKSHOP);
 			Assert.True(Game.Data.GetBuildingData(0).isBeingBuilt);
 			Assert.Equal(90, Game.Data.curDiamonds);
-			Assert.Contains("timeRemainingLabel: \"0:00:59:5", Game.Screen());
+			Assert.Contains("timeRemainingProgressBarSimple: \"0:00:59:5", Game.Screen());
 
 			Time.timeScale = 50f; // one hour of game time in 72 s
 			Game.Wait(80);
@@ -24,7 +24,7 @@ namespace TapTapDig.Tests
 			Assert.False(Game.Data.GetBuildingData(0).isBeingBuilt);
 			Assert.Equal(1, Game.Data.GetBuildingData(0).level);
 			Assert.Equal(multiplier + 0.1, Stat(PlayerStatType.DamageMultiplierBuildingsAllDiggers), 6);
-			Assert.DoesNotContain("timeRemainingLabel", Game.Screen());
+			Assert.DoesNotContain("timeRemainingProgressBarSimple", Game.Screen());
 
 			Game.Tap("dpsUiItem");
 			Assert.Contains("Damage buildings all diggers: 1.1", Game.Screen());
@@ -36,7 +36,7 @@ namespace TapTapDig.Tests
 		{
 			OpenBuildings(100);
 			Build(WORKSHOP);
-			Game.Tap(WORKSHOP + "/watchAdButtonUiItem");
+			Game.Tap("listItemPrefab(Clone)/watchAdButtonUiItem#" + WORKSHOP);
 			Game.Tap("PopupDecreaseBuildingBuildTimeWithAd(Clone)/yesButton");
 			Game.Wait(2);
 			Assert.Equal(1, Game.Data.GetBuildingData(0).level);
@@ -45,7 +45,7 @@ namespace TapTapDig.Tests
 			// the next building's ad offer is off until its interval has passed
 			Dismiss();
 			Build(WORKSHOP);
-			Game.Tap(WORKSHOP + "/watchAdButtonUiItem");
+			Game.Tap("listItemPrefab(Clone)/watchAdButtonUiItem#" + WORKSHOP);
 			Assert.False(Game.Shows("PopupDecreaseBuildingBuildTimeWithAd(Clone)"));
 			Assert.True(Game.Data.GetBuildingData(0).isBeingBuilt);
 			Assert.Equal(0, EngineLoop.exceptionCount);
@@ -56,7 +56,7 @@ namespace TapTapDig.Tests
 		{
 			OpenBuildings(100);
 			Build(WORKSHOP);
-			Game.Tap("listItemPrefab(Clone)#2/levelUpButtonUiItem");
+			Game.Tap("listItemPrefab(Clone)/levelUpButtonUiItem#2");
 			Assert.Contains("Another building", Game.Screen());
 			Assert.False(Game.Data.GetBuildingData(1).isBeingBuilt);
 			Assert.Equal(90, Game.Data.curDiamonds);
@@ -91,9 +91,9 @@ namespace TapTapDig.Tests
 			Dismiss();
 		}
 
-		static void Build(string item)
+		static void Build(int item)
 		{
-			Game.Tap(item + "/levelUpButtonUiItem");
+			Game.Tap("listItemPrefab(Clone)/levelUpButtonUiItem#" + item);
 			Game.Tap("DialogYesNoCurrency(Clone)/yesButton");
 			Game.Wait(2);
 			Dismiss();

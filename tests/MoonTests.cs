@@ -1,80 +1,186 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 namespace TapTapDig.Tests
 {
+	// Bosses, planet progress, the Moon and the lunar store
 	public class MoonTests
 	{
+		const string LUNAR_ITEM = "PopupLunarStore(Clone)/scrollingList/contentContainer/listItemPrefab(Clone)/";
+
 		[Fact]
-		public void Explore()
+		public void BossIsBeatenAndItsRewardsGiveDiamondsAndTheBonus()
+		{
+			StartWithBosses();
+			Tap("bossesButton");
+			Assert.Contains("PopupBosses(Clone)/bossNameLabel: \"Rock Golem\"", Game.Screen());
+			Assert.False(Game.Shows("claimRewardsButton"));
+			double bonusBefore = Player.ReadStat(PlayerStatType.DamageMultiplierBosses);
+
+			Game.Data.AwardRubies(1001);
+			Game.Wait(1);
+			Tap("claimRewardsButton");
+			Assert.Contains("resultsLabel: \"Boss player won\"", Game.Screen());
+			Tap("claimButton");
+			Game.Wait(5);
+
+			Assert.Equal(50, Game.Data.curDiamonds);
+			Assert.Equal(bonusBefore + 0.1, Player.ReadStat(PlayerStatType.DamageMultiplierBosses), 6);
+			Assert.Equal(1, Game.Data.GetBossData(0).numTimesCompleted);
+			Assert.Equal(1, Game.Data.ReadStat(GameStatType.BOSSES_DEFEATED), 6);
+			Assert.Equal(1, Singleton<ClickGame>.Instance.bossManager.activeBossDef.defId);
+			Assert.Equal(0, Game.Data.curRubies);
+			Assert.False(Game.Shows("PopupBosses(Clone)"));
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void BossLostWhenTimeRunsOutGivesCoinsNoBonusAndRestarts()
+		{
+			StartWithBosses();
+			Tap("bossesButton");
+			double bonusBefore = Player.ReadStat(PlayerStatType.DamageMultiplierBosses);
+			Game.Data.GetBossData(0).timeRemainingS = 1;
+			Game.Wait(2);
+			Tap("claimRewardsButton");
+			Assert.Contains("resultsLabel: \"Boss player lost\"", Game.Screen());
+			Assert.True(Game.Shows("DialogClaimBossRewards(Clone)/coinsRewardLabel"));
+			Tap("claimButton");
+			Game.Wait(5);
+
+			Assert.Equal(0, Game.Data.curDiamonds);
+			Assert.True(Game.Data.curMoney > 0);
+			Assert.Equal(bonusBefore, Player.ReadStat(PlayerStatType.DamageMultiplierBosses), 6);
+			Assert.Equal(0, Game.Data.GetBossData(0).numTimesCompleted);
+			Assert.Equal(0, Singleton<ClickGame>.Instance.bossManager.activeBossDef.defId);
+			Assert.True(Game.Data.GetBossData(0).timeRemainingS > 3600);
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void PlanetProgressShowsRegionAndDepthAndRegionTwoUnlocksTheMoon()
+		{
+			StartOnEarth();
+			Tap("planetProgressButton");
+			Assert.Contains("travelToPlanetButtonLabel: \"Reach region 1 to unlock\"", Game.Screen());
+			Tap("buttonTravelToPlanetUiItem");
+			Game.Wait(3);
+			Assert.Equal(0, Game.Data.activePlanetDef.defId);
+			Tap("closeButton");
+
+			BuyTapDamage();
+			while (Singleton<ClickGame>.Instance.curLayerId < 40) { Tap("dirtBlocksClickAreaUiItem"); Game.Wait(0.2f); }
+			Assert.True(Game.Data.GetPlanetData(1).isUnlocked);
+			Assert.True(Game.Data.activePlanetData.furthestPercentComplete > 0);
+			Assert.Contains("planetProgressLabel: \"Region 2,", Game.Screen());
+
+			Tap("planetProgressButton");
+			ClickGame game = Singleton<ClickGame>.Instance;
+			int meters = Mathf.RoundToInt(game.curLayerId * game.planetTimeline.metersPerBlockRow);
+			string screen = Game.Screen();
+			Assert.Contains("progressIndicatorLabel: \"Depth: " + Helpers.GetFormattedDepth(meters) + "\"", screen);
+			Assert.Contains("travelToPlanetButtonLabel: \"Travel to Moon\"", screen);
+			// the tunnel overlay is clipped to the share of the diggable layers dug
+			float percent = (float)game.curLayerId / game.planetTimeline.numDiggableLayers;
+			PopupPlanetProgress popup = TapTapDig.Host.Commands.Find("PopupPlanetProgress(Clone)").GetComponent<PopupPlanetProgress>();
+			Assert.Equal(1f - percent, popup.tunnelOverlaySprite.clipTopRight.y, 4);
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void MoonReloadsTheSceneAndItsLayersDropMoonstones()
+		{
+			StartOnEarth();
+			Game.Data.GetPlanetData(1).isUnlocked = true;
+			TravelToMoon();
+			Assert.Equal(1, Game.Data.activePlanetDef.defId);
+			Assert.Matches("dirtTypeNameLabel: \"(Moon Dust|Regolith|Moon Rock)\"", Game.Screen());
+			Assert.False(Game.Shows("lunarStoreButton"));
+
+			// the drop period has nearly run without a drop: the chance is at its highest
+			Game.Data.GetMoonstoneDropData().timeStarted = DateTime.UtcNow.AddSeconds(-290);
+			BuyTapDamage();
+			for (int i = 0; i < 60 && Game.Data.curMoonstones == 0; i++) { Tap("dirtBlocksClickAreaUiItem"); Game.Wait(0.5f); }
+			Game.Wait(3);
+			Assert.True(Game.Data.curMoonstones > 0);
+			Assert.True(Game.Data.FlagIsSet(FlagType.SHOW_LUNAR_STORE));
+			Assert.True(Game.Shows("lunarStoreButton"));
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void LunarUpgradeBoughtWithMoonstonesRaisesItsStatAndIsRefusedWithoutEnough()
+		{
+			StartOnEarth();
+			Game.Data.GetPlanetData(1).isUnlocked = true;
+			Game.Data.SetFlag(FlagType.SHOW_LUNAR_STORE);
+			TravelToMoon();
+			Game.Data.AwardMoonstones(1);
+			double statBefore = Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction);
+			Tap("lunarStoreButton");
+			Assert.Contains(LUNAR_ITEM + "nameLabel: \"Soft Obsidian\"", Game.Screen());
+
+			Tap(LUNAR_ITEM + "levelUpButtonUiItem");
+			DataLunarUpgrade data = Game.Data.GetLunarUpgradeData(0);
+			Assert.Equal(1, data.level);
+			Assert.Equal(statBefore + 5, Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction), 6);
+			Assert.Equal(0, Game.Data.curMoonstones);
+			Assert.Contains("upgradesPurchasedLabel: \"Upgrades purchased: 1/40\"", Game.Screen());
+
+			// the next level costs 2: the button is disabled and the tap does nothing
+			Tap(LUNAR_ITEM + "levelUpButtonUiItem");
+			Assert.Equal(1, data.level);
+			Assert.Equal(statBefore + 5, Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction), 6);
+			Assert.Equal(0, Game.Data.curMoonstones);
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		static Player Player { get { return Singleton<ClickGame>.Instance.player; } }
+
+		static void StartOnEarth()
 		{
 			Game.Start();
 			Game.Wait(3);
 			Game.Tap("acceptButton");
+			Game.Wait(1);
+		}
+
+		// the flag the prestiges set, then the scene reloaded as after a big bang
+		static void StartWithBosses()
+		{
+			StartOnEarth();
 			Game.Data.SetFlag(FlagType.SHOW_BOSSES);
 			Singleton<SceneManagerFentatra>.Instance.ChangeScene(SceneType.ClickGame);
 			Game.Wait(5);
-			File.WriteAllText("/tmp/moon/moon.txt", "=== start\n" + Game.Screen());
-			Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-			Game.Wait(1);
-			Game.Tap("bossesButton");
-			Game.Wait(2);
-			File.AppendAllText("/tmp/moon/moon.txt", "=== popup\n" + Game.Screen());
-			Game.Data.AwardRubies(1001);
-			Game.Wait(2);
-			File.AppendAllText("/tmp/moon/moon.txt", "=== rubies\n" + Game.Screen());
-			Game.Tap("claimRewardsButton");
-			Game.Wait(2);
-			File.AppendAllText("/tmp/moon/moon.txt", "=== claim dialog\n" + Game.Screen());
-			Game.Tap("claimButton");
-			Game.Wait(5);
-			File.AppendAllText("/tmp/moon/moon.txt", "=== claimed\n" + Game.Screen());
-			File.AppendAllText("/tmp/moon/moon.txt", "diamonds " + Game.Data.curDiamonds + " stat " + Singleton<ClickGame>.Instance.player.ReadStat(PlayerStatType.DamageMultiplierBosses) + "\n");
-			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 
-		[Fact]
-		public void ExploreMoon()
+		static void TravelToMoon()
 		{
-			Game.Start();
-			Game.Wait(3);
-			Game.Tap("acceptButton");
-			Game.Data.GetPlanetData(1).isUnlocked = true;
-			Game.Tap("planetProgressButton");
-			Game.Wait(1);
-			File.WriteAllText("/tmp/moon/moon.txt", "=== progress\n" + Game.Screen());
-			Game.Tap("buttonTravelToPlanetUiItem");
+			Tap("planetProgressButton");
+			Tap("buttonTravelToPlanetUiItem");
 			Game.Wait(6);
-			File.AppendAllText("/tmp/moon/moon.txt", "=== moon " + Game.Data.activePlanetDef.defId + "\n" + Game.Screen());
-			Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-			Game.Wait(1);
-			File.AppendAllText("/tmp/moon/moon.txt", "=== after callout\n" + Game.Screen());
-			Game.Data.GetMoonstoneDropData().timeStarted = DateTime.UtcNow.AddSeconds(-290);
+		}
+
+		// money for a hundred prospector levels: each tap then destroys a layer
+		static void BuyTapDamage()
+		{
 			Game.Data.AwardMoney(1e12);
 			Game.Wait(1);
-			Dismiss();
-			Game.Tap("currentBuyMultipleButton", 3);
-			Game.Tap("herosListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/upgradeButtonUiItem");
-			for (int i = 0; i < 60; i++) { Dismiss(); Game.Tap("dirtBlocksClickAreaUiItem", 3); Game.Wait(0.5f); }
-			Game.Wait(5);
-			Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-			Game.Wait(1);
-			Dismiss();
-			Game.Tap("lunarStoreButton");
-			Game.Wait(1);
-			File.AppendAllText("/tmp/moon/moon.txt", "=== dug " + Game.Data.curMoonstones + " layer " + Singleton<ClickGame>.Instance.curLayerId + "\n" + Game.Screen());
-			Assert.Equal(0, EngineLoop.exceptionCount);
+			for (int i = 0; i < 3; i++) Tap("currentBuyMultipleButton");
+			Tap("herosListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/upgradeButtonUiItem");
 		}
 
-		static void Dismiss()
+		// taps after closing any tutorial callout in the way
+		static void Tap(string path)
 		{
 			while (Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"))
 			{
 				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
 				Game.Wait(0.5f);
 			}
+			Game.Tap(path);
+			Game.Wait(1);
 		}
 	}
 }

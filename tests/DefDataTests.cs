@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace TapTapDig.Tests
+{
+	public class DefDataTests
+	{
+		// parse-defs as the host runs it, in a scratch project folder: the shipped defdata.xml in, def_data.bytes out
+		[Fact]
+		public void ParseShippedDefDataFillsTheLists()
+		{
+			string assets = Application.dataPath;
+			string cwd = Directory.GetCurrentDirectory();
+			string project = Path.Combine(Path.GetTempPath(), "taptapdig-defs-" + Environment.ProcessId);
+			string defs = Path.Combine(project, "Assets", "Game", "Defs", "DefData");
+			Directory.CreateDirectory(defs);
+			Directory.CreateDirectory(Path.Combine(project, "Assets", "Resources", "Defs"));
+			File.Copy(Path.Combine(assets, "Game", "Defs", "DefData", "defdata.xml"), Path.Combine(defs, "defdata.xml"), true);
+			File.Delete(Path.Combine(defs, "defdata_md5.txt"));
+			GameObject go = new GameObject("DefDataManager");
+			go.SetActive(false);
+			DefDataManager manager = go.AddComponent<DefDataManager>();
+			try
+			{
+				Directory.SetCurrentDirectory(project);
+				Application.SetDataPath(Path.Combine(project, "Assets"));
+				manager.ParseXmlDefData(false);
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(cwd);
+				Application.SetDataPath(assets);
+				UnityEngine.Object.Destroy(go);
+			}
+			Assert.True(new FileInfo(Path.Combine(project, "Assets", "Resources", "Defs", "def_data.bytes")).Length > 0);
+			Directory.Delete(project, true);
+			Assert.Equal(Enum.GetValues(typeof(PlayerStatType)).Length, manager.GetPlayerStatTypeDefs().Count);
+			Assert.Equal(Enum.GetValues(typeof(GameStatType)).Length, manager.GetGameStatTypeDefs().Count);
+			Assert.Equal(10, manager.GetDiggerDefs().Count);
+			Assert.Equal(2, manager.GetPlanetDefs().Count);
+			Assert.Equal(50.0, manager.GetDiggerDefs()[1].baseCost);
+		}
+
+		[Fact]
+		public void StringsReturnPresentKeysAndMarkMissingOnes()
+		{
+			Assert.Equal("Pickaxe Pete", L.Get("DiggerName_{0}", 1));
+			Assert.Equal("#DiggerName_99#", L.Get("DiggerName_{0}", 99));
+			string language = L.language;
+			try
+			{
+				// a language with no strings file falls back to English
+				L.language = "Klingon";
+				Assert.Equal("Pickaxe Pete", L.Get("DiggerName_1"));
+			}
+			finally { L.language = language; }
+		}
+	}
+}
