@@ -122,10 +122,13 @@ namespace TapTapDig.Host
 			Console.WriteLine(parts[0] + " = " + p.GetValue(options));
 		}
 
-		// each active object's path with its visible text (and Spine animation), and each tappable item
+		// each active object's path with its visible text (and Spine animation), each tappable item, then the sprites
+		// shown (siblings showing the same sprite on one line, with their number)
 		public static string Screen()
 		{
 			StringBuilder sb = new StringBuilder();
+			Dictionary<string, int> sprites = new Dictionary<string, int>();
+			Dictionary<string, string> firstSprites = new Dictionary<string, string>();
 			foreach (GameObject go in ActiveObjects())
 			{
 				foreach (Component c in go.GetComponents<Component>())
@@ -137,8 +140,19 @@ namespace TapTapDig.Host
 					if (c is tk2dUIItem) sb.AppendFormat("{0} [tap]\n", PathOf(go));
 					Spine.TrackEntry anim = c is Spine.Unity.SkeletonAnimation ? ((Spine.Unity.SkeletonAnimation)c).state.GetCurrent(0) : null;
 					if (anim != null) sb.AppendFormat("{0}: animation \"{1}\"\n", PathOf(go), anim.animationName);
+					string sprite = c is tk2dBaseSprite ? ((tk2dBaseSprite)c).GetCurrentSpriteDef().name : null;
+					if (!string.IsNullOrEmpty(sprite))
+					{
+						string key = (go.transform.parent == null ? "" : PathOf(go.transform.parent.gameObject)) + "/*: sprite \"" + sprite + "\"";
+						int count;
+						sprites.TryGetValue(key, out count);
+						sprites[key] = count + 1;
+						if (count == 0) firstSprites[key] = PathOf(go) + ": sprite \"" + sprite + "\"";
+					}
 				}
 			}
+			foreach (KeyValuePair<string, int> e in sprites)
+				sb.AppendLine(e.Value == 1 ? firstSprites[e.Key] : e.Key.Replace("/*: sprite", string.Format("/*: {0} sprites", e.Value)));
 			return sb.ToString();
 		}
 	}

@@ -27,7 +27,7 @@ namespace TapTapDig.Tests
 			Assert.DoesNotContain("timeRemainingProgressBarSimple", Game.Screen());
 
 			Game.Tap("dpsUiItem");
-			Assert.Contains("Damage buildings all diggers: 1.1", Game.Screen());
+			Assert.Contains(L.Get("HudTooltipDamageBuildingsAllDiggers").Replace("[amount]", "1.1"), Game.Screen());
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 
@@ -57,7 +57,7 @@ namespace TapTapDig.Tests
 			OpenBuildings(100);
 			Build(WORKSHOP);
 			Game.Tap("listItemPrefab(Clone)/levelUpButtonUiItem#2");
-			Assert.Contains("Another building", Game.Screen());
+			Assert.True(Game.Shows("DialogMessageOneButton(Clone)"));
 			Assert.False(Game.Data.GetBuildingData(1).isBeingBuilt);
 			Assert.Equal(90, Game.Data.curDiamonds);
 		}

@@ -26,6 +26,7 @@ namespace TapTapDig.Tests
 			Directory.CreateDirectory(sDataFolder);
 			PlayerPrefs.Reload();
 			EngineLoop.exceptionCount = 0;
+			UnityEngine.Random.InitState(1);
 			EngineLoop.LoadSceneNow(scene);
 			if (scene == Scenes.STARTUP)
 			{

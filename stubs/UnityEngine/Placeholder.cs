@@ -6,7 +6,8 @@
 // Array and list lengths (and the few inspector values a job needs) come from Resources/placeholder_layout.txt,
 // lines such as "tk2dUIExtTabContainerBottomLists.tabs = 6"; "Owner.field.member = value" sets a member of the
 // component made for Owner's field; a reference's value names an object above it (the nearest of that name);
-// "Owner.tabs[1] + Component" gives the object made for that field (or element) one more component.
+// "Owner.tabs[1] + Component" gives the object made for that field (or element) one more component; a list length
+// may name the elements' component, "Owner.list = 3 tk2dTiledSprite".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -132,7 +133,9 @@ namespace UnityEngine
 					{
 						ICollection current = (ICollection)f.GetValue(c);
 						if (current != null && (current.Count > 0 || layout == null)) continue;
-						f.SetValue(c, MakeList(c, f.Name, ft, element, IsReference(element) && layout != null ? int.Parse(layout, CultureInfo.InvariantCulture) : 0));
+						string[] length = layout == null ? null : layout.Split(' ');
+						Type made = length != null && length.Length > 1 ? element.Assembly.GetType(length[1], true) : element;
+						f.SetValue(c, MakeList(c, f.Name, ft, made, IsReference(element) && layout != null ? int.Parse(length[0], CultureInfo.InvariantCulture) : 0));
 					}
 					else if (layout != null) f.SetValue(c, ParseValue(layout, ft));
 					else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
@@ -144,10 +147,11 @@ namespace UnityEngine
 		}
 
 		// as Unity's serializer leaves them: a list or array is never null; a reference list gets its layout length
+		// ("= 3 tk2dTiledSprite": three elements made with that component, a subclass of the element type)
 		static IList MakeList(Component ownerComponent, string name, Type listType, Type element, int length)
 		{
 			GameObject owner = ownerComponent.gameObject;
-			IList list = listType.IsArray ? (IList)Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(listType);
+			IList list = listType.IsArray ? (IList)Array.CreateInstance(listType.GetElementType(), length) : (IList)Activator.CreateInstance(listType);
 			for (int i = 0; i < length; i++)
 			{
 				object item = owner.mPlaceholderDepth < MAX_DEPTH ? Make(ownerComponent, name, string.Format("{0}[{1}]", name, i), element) : null;

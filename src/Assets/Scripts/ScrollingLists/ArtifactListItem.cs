@@ -11,6 +11,8 @@ public class ArtifactListItem : BaseListItem
 	
 	public tk2dUIItem levelUpButtonUiItem;
 	
+	public TextMeshPro levelUpButtonLabel;
+	
 	public UpDownDisabledButton levelUpUpDownDisabledButton;
 	
 	public TextMeshPro costLabel;
@@ -183,6 +185,10 @@ public class ArtifactListItem : BaseListItem
 
 		if ( !atMaxLevel )
 		{
+			string loc = mArtifactDef.showIncreaseAsPercent ? "ArtifactListItemButtonOneLevelPercent" : "ArtifactListItemButtonOneLevel";
+
+			levelUpButtonLabel.text = L.Get( loc ).Replace( "[effect]", mArtifactDef.amountPerLevel.ToString( "0.##" ) );
+
 			costLabel.text = levelUpCost.SpecialFormat();
 		}
 		

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Localised strings: one file per language, Resources/Strings/<language>.txt, with a "key=value" line per string
-// ("\n" in a value is a line break); a language with no file uses English
+// ("\n" in a value is a line break); a key that the language's file lacks (or a language with no file) uses English
 public static class L
 {
     private const string STRINGS_FOLDER = "Strings/";
@@ -50,13 +50,21 @@ public static class L
 
     private static void LoadStrings()
     {
-        TextAsset textAsset = Resources.Load(STRINGS_FOLDER + mLanguage) as TextAsset;
+        mStrings = new Dictionary<string, string>();
+        AddStrings(Resources.Load(STRINGS_FOLDER + DEFAULT_LANGUAGE) as TextAsset);
+        if (mLanguage != DEFAULT_LANGUAGE)
+        {
+            AddStrings(Resources.Load(STRINGS_FOLDER + mLanguage) as TextAsset);
+        }
+    }
+
+    private static void AddStrings(TextAsset textAsset)
+    {
         if (textAsset == null)
         {
-            textAsset = Resources.Load(STRINGS_FOLDER + DEFAULT_LANGUAGE) as TextAsset;
+            return;
         }
 
-        mStrings = new Dictionary<string, string>();
         foreach (string line in textAsset.text.Split('\n'))
         {
             int separatorIndex = line.IndexOf('=');
