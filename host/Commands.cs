@@ -141,7 +141,7 @@ namespace TapTapDig.Host
 					Spine.TrackEntry anim = c is Spine.Unity.SkeletonAnimation ? ((Spine.Unity.SkeletonAnimation)c).state.GetCurrent(0) : null;
 					if (anim != null) sb.AppendFormat("{0}: animation \"{1}\"\n", PathOf(go), anim.animationName);
 					string sprite = c is tk2dBaseSprite ? ((tk2dBaseSprite)c).GetCurrentSpriteDef().name : null;
-					if (!string.IsNullOrEmpty(sprite))
+					if (sprite != null)
 					{
 						string key = (go.transform.parent == null ? "" : PathOf(go.transform.parent.gameObject)) + "/*: sprite \"" + sprite + "\"";
 						int count;

@@ -27,7 +27,7 @@ namespace TapTapDig.Tests
 			Assert.DoesNotContain("timeRemainingProgressBarSimple", Game.Screen());
 
 			Game.Tap("dpsUiItem");
-			Assert.Contains(L.Get("HudTooltipDamageBuildingsAllDiggers").Replace("[amount]", "1.1"), Game.Screen());
+			Assert.Contains(L.Get("HudTooltipDamageBuildingsAllDiggers").Replace("[amount]", "1.1").TrimEnd(), Game.Screen());
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 

@@ -6,7 +6,7 @@ namespace TapTapDig.Tests
 {
 	public class DebugTests
 	{
-		static double DiggerDamageDuring(float seconds)
+		static double DamageDealtDuring(float seconds)
 		{
 			double before = Game.Data.ReadStat(GameStatType.DAMAGE_DEALT);
 			Game.Wait(seconds);
@@ -14,7 +14,7 @@ namespace TapTapDig.Tests
 		}
 
 		[Fact]
-		public void GameSpeedOptionScalesPlay()
+		public void GameSpeedOptionScalesTheDiggersPlay()
 		{
 			Game.Start();
 			Game.Wait(1);
@@ -24,12 +24,23 @@ namespace TapTapDig.Tests
 			double dps = Singleton<ClickGame>.Instance.player.dps;
 			Game.Wait(1);
 			Commands.Option("GameSpeed10");
-			double fast = DiggerDamageDuring(1);
+			Assert.InRange(DamageDealtDuring(1), 45 * dps, 51 * dps);
 			Commands.Option("GameSpeed6");
-			double normal = DiggerDamageDuring(2);
-			System.IO.File.WriteAllText("/tmp/engine/speed.txt", dps + " " + fast + " " + normal);
-			Assert.InRange(fast, 45 * dps, 51 * dps);
-			Assert.InRange(normal, 1 * dps, 2.1 * dps);
+			Assert.InRange(DamageDealtDuring(2), 1 * dps, 2.1 * dps);
+			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		[Fact]
+		public void IsoTilesFullTestBuildsTilesAndDropsALayerOnAClick()
+		{
+			Game.Start(scene: "IsoTilesFullTestWithBg");
+			Game.Wait(0.1f);
+			Assert.Contains("IsoTilesFullTestWithBg/tilesParent/Layer2/*: 7 sprites", Game.Screen());
+			Input.SetPointer(Vector3.zero, true);
+			Game.Wait(0.5f);
+			// the top layer went under the others, the tiles moved up one layer
+			Assert.Equal(-3 * 80f, Commands.Find("tilesParent/Layer0").transform.GetLocalPositionY());
+			Assert.Equal(80f, Commands.Find("tilesParent").transform.GetPositionY(), 3);
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 	}

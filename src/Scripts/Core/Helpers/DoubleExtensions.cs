@@ -40,7 +40,7 @@ public static class DoubleExtensions
 		{
 			return TruncateToHundredths(value).ToString("0.##", CultureInfo.InvariantCulture);
 		}
-		if (abs < 1e6)
+		if (abs < 1e6 && !s_UseScientificNotation)
 		{
 			return Math.Truncate(value).ToString("#,##0", CultureInfo.InvariantCulture);
 		}
