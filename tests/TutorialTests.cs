@@ -16,18 +16,15 @@ namespace TapTapDig.Tests
 			Game.Start();
 			Game.Wait(1);
 			Game.Tap("acceptButton");
-			PlanetTimeline tl = ClickGame.Instance.planetTimeline;
-			mOut.WriteLine("layers " + tl.numLayers + " cur " + Game.Data.activePlanetData.curLayerId);
-			PlanetLayerInfo info = new PlanetLayerInfo();
-			tl.GetLayerInfo(tl.numLayers - 30, ref info);
-			mOut.WriteLine("core " + info.isCoreSample + " hp " + info.hp + " cs " + info.coreSamples);
-			tl.GetLayerInfo(tl.numLayers - 31, ref info);
-			mOut.WriteLine("before " + info.isCoreSample + " hp " + info.hp + " obs " + info.isObsidian);
-			Game.Data.activePlanetData.curLayerId = tl.numLayers - 30;
+			Game.Data.SetFlag(FlagType.WAS_BETA_PLAYER);
 			Game.Data.SaveData();
 			Game.Start(keepSave: true);
 			Game.Wait(1);
 			mOut.WriteLine(Game.Screen());
+			Game.Tap("okayButton");
+			Game.Wait(5);
+			mOut.WriteLine(Game.Screen());
+			mOut.WriteLine("ex " + EngineLoop.exceptionCount + " d " + Game.Data.curDiamonds + " " + Game.Data.FlagIsSet(FlagType.BETA_DIAMONDS_GIVEN));
 		}
 	}
 }

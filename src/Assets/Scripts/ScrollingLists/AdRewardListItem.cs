@@ -152,6 +152,11 @@ public class AdRewardListItem : BaseListItem
 		
 		PlayerDataManager.Instance.SpendDiamonds( cost );
 		
+		if ( Constants.LOG_ANALYTICS )
+		{
+			Singleton<AnalyticsManager>.Instance.LogAdRewardPaidToSkip( mAdRewardDef, cost );
+		}
+		
 		mAdRewardData.numAdsWatched = mAdRewardDef.numAdsRequired;
 		
 		// Unlock the next ad reward, as watching the last ad would

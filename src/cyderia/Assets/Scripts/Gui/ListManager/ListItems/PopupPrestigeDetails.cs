@@ -65,6 +65,11 @@ public class PopupPrestigeDetails : PopupBase
 
 		Session.Log("Confirmed prestige with {0} pending fossils", Singleton<PlayerDataManager>.Instance.curPendingPrestigeFossils);
 
+		if (Constants.LOG_ANALYTICS)
+		{
+			Singleton<AnalyticsManager>.Instance.LogPlayerPrestiged();
+		}
+
 		Singleton<PopupManager>.Instance.DismissPopup();
 
 		Singleton<ClickGame>.Instance.Prestige();
