@@ -9,22 +9,6 @@ namespace TapTapDig.Tests
 	{
 		const string AD_REWARDS = "adRewardsListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/";
 
-		static void StartPastPrivacyPopup()
-		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
-		}
-
-		static void Dismiss()
-		{
-			for (int i = 0; i < 5 && Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"); i++)
-			{
-				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-				Game.Wait(1);
-			}
-		}
-
 		// the game's saved and remembered timestamps, moved back as if that much real time had passed
 		static GameSave Save
 		{
@@ -34,7 +18,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void FirstAchievementShowsItsNotificationAndGivesItsReward()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Player player = ClickGame.Instance.player;
 			double before = player.moneyMultiplierAchievements;
 			Game.Tap("dirtBlocksClickAreaUiItem");
@@ -50,11 +34,11 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void WatchingAnAdFromTheAdRewardsListUnlocksItsReward()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Game.Data.SetFlag(FlagType.SHOW_AD_REWARD_LIST_ITEMS);
 			Game.Tap("tabs[5]");
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 			Assert.Contains(AD_REWARDS + "progressLabel: \"0/1\"", Game.Screen());
 			Game.Tap(AD_REWARDS + "watchAdButtonUiItem");
 			Game.Wait(1);
@@ -73,7 +57,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void AdOfferComesAfterTheFirstOfferTimeAndItsAdGivesTheMultiplier()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Save.timeSpecialAdRewardOffered = DateTime.UtcNow.AddSeconds(10 - Constants.SECONDS_BEFORE_FIRST_SPECIAL_AD_OFFER);
 			EngineLoop.SendApplicationPause(true);
 			EngineLoop.SendApplicationPause(false);
@@ -100,22 +84,22 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void AwayCoinsAfterTwoMinutesInTheBackgroundAreDoubledByTheAd()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Game.Data.AwardMoney(5);
 			Game.Wait(1.5f);
-			Dismiss();
+			Game.DismissTutorials();
 			Game.Tap("tabs[1]");
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 			Game.Tap("diggersListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/upgradeButtonUiItem");
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 			EngineLoop.SendApplicationPause(true);
 			FieldInfo prev = typeof(PlayerDataManager).GetField("mPrevDateTime", BindingFlags.NonPublic | BindingFlags.Instance);
 			prev.SetValue(Game.Data, ((DateTime)prev.GetValue(Game.Data)).AddSeconds(-121));
 			EngineLoop.SendApplicationPause(false);
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 			double pending = Game.Data.pendingAwayCoins;
 			Assert.True(pending > 0);
 			Game.Tap("awardPendingCoinsButton");

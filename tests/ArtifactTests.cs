@@ -15,7 +15,7 @@ namespace TapTapDig.Tests
 			OpenStore(10);
 			Game.Tap(POPUP + "buyArtifactItemsList[1]/uiItem");
 			DefArtifact artifact = Offered()[1];
-			double stat = Stat(artifact.playerStatTypeDefId);
+			double stat = Game.Player.ReadStat(artifact.playerStatTypeDefId);
 			Assert.Contains("buyArtifactSelectedItem/nameLabel: \"" + artifact.name + "\"", Game.Screen());
 
 			Game.Tap(POPUP + "buyButton");
@@ -23,7 +23,7 @@ namespace TapTapDig.Tests
 			Game.Wait(1);
 			Assert.True(artifact.artifactData.unlocked);
 			Assert.Equal(7, Game.Data.curFossils); // the first artifact costs 3
-			Assert.True(Stat(artifact.playerStatTypeDefId) > stat);
+			Assert.True(Game.Player.ReadStat(artifact.playerStatTypeDefId) > stat);
 			Assert.Contains("listItemPrefab(Clone)/nameLabel: \"" + artifact.name + "\"", Game.Screen());
 			Assert.Contains("listItemPrefab(Clone)/levelLabel: \"Level 1\"", Game.Screen());
 			Assert.Equal(0, EngineLoop.exceptionCount);
@@ -70,16 +70,14 @@ namespace TapTapDig.Tests
 			Game.Tap("DialogYesNoCurrency(Clone)/yesButton");
 			Game.Wait(1);
 			Dismiss();
-			double stat = Stat(artifact.playerStatTypeDefId);
+			double stat = Game.Player.ReadStat(artifact.playerStatTypeDefId);
 			Game.Tap("listItemPrefab(Clone)/levelUpButtonUiItem");
 			Assert.Equal(2, artifact.artifactData.level);
 			Assert.Equal(7 - artifact.FossilCostForLevel(2), Game.Data.curFossils);
-			Assert.True(Stat(artifact.playerStatTypeDefId) > stat);
+			Assert.True(Game.Player.ReadStat(artifact.playerStatTypeDefId) > stat);
 			Assert.Contains("listItemPrefab(Clone)/levelLabel: \"Level 2\"", Game.Screen());
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
-
-		static double Stat(int stat) { return Singleton<ClickGame>.Instance.player.ReadStat(stat); }
 
 		// the artifacts the store offers, in its order
 		static List<DefArtifact> Offered()
@@ -94,9 +92,7 @@ namespace TapTapDig.Tests
 		// a player who has prestiged once (the store opens after the first big bang), with these fossils
 		static void OpenStore(double fossils)
 		{
-			Game.Start();
-			Game.Wait(3);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup(3);
 			Game.Data.ModifyStat(GameStatType.NUM_TIMES_PRESTIGED, 1);
 			Game.Data.AwardFossils(fossils);
 			Game.Wait(1);
@@ -110,11 +106,7 @@ namespace TapTapDig.Tests
 
 		static void Dismiss()
 		{
-			for (int i = 0; i < 5 && Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"); i++)
-			{
-				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-				Game.Wait(1);
-			}
+			Game.DismissTutorials();
 			if (Game.Shows("DialogYesNo(Clone)/noButton")) Game.Tap("DialogYesNo(Clone)/noButton");
 		}
 	}

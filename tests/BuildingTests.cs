@@ -12,7 +12,7 @@ namespace TapTapDig.Tests
 		public void BuildingShowsTimeRemainingAndAppliesItsBonusWhenBuilt()
 		{
 			OpenBuildings(100);
-			double multiplier = Stat(PlayerStatType.DamageMultiplierBuildingsAllDiggers);
+			double multiplier = Game.Player.ReadStat(PlayerStatType.DamageMultiplierBuildingsAllDiggers);
 			Build(WORKSHOP);
 			Assert.True(Game.Data.GetBuildingData(0).isBeingBuilt);
 			Assert.Equal(90, Game.Data.curDiamonds);
@@ -23,7 +23,7 @@ namespace TapTapDig.Tests
 			Time.timeScale = 1f;
 			Assert.False(Game.Data.GetBuildingData(0).isBeingBuilt);
 			Assert.Equal(1, Game.Data.GetBuildingData(0).level);
-			Assert.Equal(multiplier + 0.1, Stat(PlayerStatType.DamageMultiplierBuildingsAllDiggers), 6);
+			Assert.Equal(multiplier + 0.1, Game.Player.ReadStat(PlayerStatType.DamageMultiplierBuildingsAllDiggers), 6);
 			Assert.DoesNotContain("timeRemainingProgressBarSimple", Game.Screen());
 
 			Game.Tap("dpsUiItem");
@@ -43,7 +43,7 @@ namespace TapTapDig.Tests
 			Assert.False(Game.Data.GetBuildingData(0).isBeingBuilt);
 
 			// the next building's ad offer is off until its interval has passed
-			Dismiss();
+			Game.DismissTutorials();
 			Build(WORKSHOP);
 			Game.Tap("listItemPrefab(Clone)/watchAdButtonUiItem#" + WORKSHOP);
 			Assert.False(Game.Shows("PopupDecreaseBuildingBuildTimeWithAd(Clone)"));
@@ -76,19 +76,15 @@ namespace TapTapDig.Tests
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 
-		static double Stat(PlayerStatType stat) { return Singleton<ClickGame>.Instance.player.ReadStat(stat); }
-
 		static void OpenBuildings(int diamonds)
 		{
-			Game.Start();
-			Game.Wait(3);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup(3);
 			Game.Data.AwardDiamonds(diamonds);
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 			Game.Tap("tabs[2]");
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 		}
 
 		static void Build(int item)
@@ -96,17 +92,7 @@ namespace TapTapDig.Tests
 			Game.Tap("listItemPrefab(Clone)/levelUpButtonUiItem#" + item);
 			Game.Tap("DialogYesNoCurrency(Clone)/yesButton");
 			Game.Wait(2);
-			Dismiss();
-		}
-
-		// closes the tutorial callouts and achievement popups that come up on the way
-		static void Dismiss()
-		{
-			for (int i = 0; i < 5 && Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"); i++)
-			{
-				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-				Game.Wait(1);
-			}
+			Game.DismissTutorials();
 		}
 	}
 }

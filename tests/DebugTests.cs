@@ -16,12 +16,10 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void GameSpeedOptionScalesTheDiggersPlay()
 		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup();
 			Game.Data.GetDiggerData(0).level = 1;
-			Singleton<ClickGame>.Instance.player.RecalculateDps();
-			double dps = Singleton<ClickGame>.Instance.player.dps;
+			Game.Player.RecalculateDps();
+			double dps = Game.Player.dps;
 			Game.Wait(1);
 			Commands.Option("GameSpeed10");
 			Assert.InRange(DamageDealtDuring(1), 45 * dps, 51 * dps);

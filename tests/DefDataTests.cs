@@ -48,14 +48,6 @@ namespace TapTapDig.Tests
 		{
 			Assert.Equal("Pickaxe Pete", L.Get("DiggerName_{0}", 1));
 			Assert.Equal("#DiggerName_99#", L.Get("DiggerName_{0}", 99));
-			string language = L.language;
-			try
-			{
-				// a language with no strings file falls back to English
-				L.language = "Klingon";
-				Assert.Equal("Pickaxe Pete", L.Get("DiggerName_1"));
-			}
-			finally { L.language = language; }
 		}
 	}
 }

@@ -8,17 +8,10 @@ namespace TapTapDig.Tests
 		const string DIRT = "dirtBlocksClickAreaUiItem";
 		const string BUY_MULTIPLE = "currentBuyMultipleButton";
 
-		static void StartPastPrivacyPopup()
-		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
-		}
-
 		[Fact]
 		public void TenTapsDestroyTheFirstLayerAndCollectItsCoins()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			DataPlanet planet = Game.Data.activePlanetData;
 			int firstLayerId = planet.curLayerId;
 			Assert.Equal(0, Game.Data.curMoney);
@@ -55,7 +48,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void BuyQuantityButtonCyclesToMaxAndBack()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Game.Tap(BUY_MULTIPLE);
 			Assert.Contains("buyMultipleButtonLabel: \"Buy x10\"", Game.Screen());
 			Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");

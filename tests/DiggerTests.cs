@@ -9,23 +9,16 @@ namespace TapTapDig.Tests
 		const string FIRST_DIGGER = "diggersListPrefab(Clone)/contentContainer/listItemPrefab(Clone)";
 		const string BUY = FIRST_DIGGER + "/upgradeButtonUiItem";
 
-		static void Dismiss()
-		{
-			while (Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem")) { Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem"); Game.Wait(0.5f); }
-		}
-
 		// a fresh game with this much money, the diggers tab open, buying one level at a time
 		static void OpenDiggersTab(double money)
 		{
-			Game.Start();
-			Game.Wait(3);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup(3);
 			Game.Data.AwardMoney(money);
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 			Game.Tap("tabs[1]");
 			Game.Wait(1);
-			Dismiss();
+			Game.DismissTutorials();
 			SetBuyQuantity(ClickGame.BUY_QUANTITY_NORMAL);
 		}
 
@@ -34,18 +27,18 @@ namespace TapTapDig.Tests
 			for (int i = 0; i < 5 && ClickGame.Instance.buyQuantityAmount != quantity; i++)
 			{
 				Game.Tap("currentBuyMultipleButton");
-				Dismiss();
+				Game.DismissTutorials();
 			}
 		}
 
-		static double DiggerDps { get { return ClickGame.Instance.player.dps; } }
+		static double DiggerDps { get { return Game.Player.dps; } }
 
 		[Fact]
 		public void HireThenTenLevelsDigWithoutTaps()
 		{
 			OpenDiggersTab(1000);
 			Game.Tap(BUY);
-			Dismiss();
+			Game.DismissTutorials();
 			Assert.Equal(995, Game.Data.curMoney);
 			Assert.Equal(1, Game.Data.GetDiggerData(0).level);
 			Assert.Contains(FIRST_DIGGER + "/levelLabel: \"Level 1\"", Game.Screen());
@@ -54,7 +47,7 @@ namespace TapTapDig.Tests
 			SetBuyQuantity(10);
 			double cost = Math.Round(Helpers.CalculateTotalLevelUpCost(10, 1, 5, 1.07));
 			Game.Tap(BUY);
-			Dismiss();
+			Game.DismissTutorials();
 			Assert.Equal(11, Game.Data.GetDiggerData(0).level);
 			Assert.Equal(995 - cost, Game.Data.curMoney, 6);
 
@@ -72,7 +65,7 @@ namespace TapTapDig.Tests
 			OpenDiggersTab(1000);
 			SetBuyQuantity(10);
 			Game.Tap(BUY);
-			Dismiss();
+			Game.DismissTutorials();
 			Assert.Equal(10, Game.Data.GetDiggerData(0).level);
 			double dps = DiggerDps;
 			DefDiggerUpgrade upgrade = DefDataManager.Instance.GetDiggerDef(0).diggerUpgradeDefs[0];
@@ -97,7 +90,7 @@ namespace TapTapDig.Tests
 		{
 			OpenDiggersTab(5);
 			Game.Tap(BUY);
-			Dismiss();
+			Game.DismissTutorials();
 			Assert.Equal(1, Game.Data.GetDiggerData(0).level);
 			Game.Data.AwardMoney(4);
 			Game.Tap(BUY);

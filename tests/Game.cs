@@ -10,6 +10,7 @@ namespace TapTapDig.Tests
 	// the host's scenes, frames of 1/60 s, taps on the tappable items by path or name.
 	public static class Game
 	{
+		const string TUTORIAL_OK = "CalloutOneButtonTutorial(Clone)/buttonUiItem";
 		static readonly string sDataFolder = Path.Combine(Path.GetTempPath(), "taptapdig-tests-" + Environment.ProcessId);
 
 		static Game()
@@ -53,5 +54,32 @@ namespace TapTapDig.Tests
 		public static string Screen() { return Commands.Screen(); }
 
 		public static PlayerDataManager Data { get { return Singleton<PlayerDataManager>.Instance; } }
+
+		public static Player Player { get { return Singleton<ClickGame>.Instance.player; } }
+
+		// a fresh game with the privacy popup accepted
+		public static void StartPastPrivacyPopup(float wait = 1)
+		{
+			Start();
+			Wait(wait);
+			Tap("acceptButton");
+		}
+
+		// closes the tutorial callouts in the way
+		public static void DismissTutorials()
+		{
+			while (Shows(TUTORIAL_OK)) { Tap(TUTORIAL_OK); Wait(0.5f); }
+		}
+
+		// what the code prints (the stand-ins show their screens as text) while the action runs
+		public static string Printed(Action action)
+		{
+			TextWriter console = Console.Out;
+			StringWriter writer = new StringWriter();
+			Console.SetOut(writer);
+			try { action(); }
+			finally { Console.SetOut(console); }
+			return writer.ToString();
+		}
 	}
 }

@@ -16,7 +16,7 @@ namespace TapTapDig.Tests
 			Tap("bossesButton");
 			Assert.Contains("PopupBosses(Clone)/bossNameLabel: \"Rock Golem\"", Game.Screen());
 			Assert.False(Game.Shows("claimRewardsButton"));
-			double bonusBefore = Player.ReadStat(PlayerStatType.DamageMultiplierBosses);
+			double bonusBefore = Game.Player.ReadStat(PlayerStatType.DamageMultiplierBosses);
 
 			Game.Data.AwardRubies(1001);
 			Game.Wait(1);
@@ -26,7 +26,7 @@ namespace TapTapDig.Tests
 			Game.Wait(5);
 
 			Assert.Equal(50, Game.Data.curDiamonds);
-			Assert.Equal(bonusBefore + 0.1, Player.ReadStat(PlayerStatType.DamageMultiplierBosses), 6);
+			Assert.Equal(bonusBefore + 0.1, Game.Player.ReadStat(PlayerStatType.DamageMultiplierBosses), 6);
 			Assert.Equal(1, Game.Data.GetBossData(0).numTimesCompleted);
 			Assert.Equal(1, Game.Data.ReadStat(GameStatType.BOSSES_DEFEATED), 6);
 			Assert.Equal(1, Singleton<ClickGame>.Instance.bossManager.activeBossDef.defId);
@@ -40,7 +40,7 @@ namespace TapTapDig.Tests
 		{
 			StartWithBosses();
 			Tap("bossesButton");
-			double bonusBefore = Player.ReadStat(PlayerStatType.DamageMultiplierBosses);
+			double bonusBefore = Game.Player.ReadStat(PlayerStatType.DamageMultiplierBosses);
 			Game.Data.GetBossData(0).timeRemainingS = 1;
 			Game.Wait(2);
 			Tap("claimRewardsButton");
@@ -51,7 +51,7 @@ namespace TapTapDig.Tests
 
 			Assert.Equal(0, Game.Data.curDiamonds);
 			Assert.True(Game.Data.curMoney > 0);
-			Assert.Equal(bonusBefore, Player.ReadStat(PlayerStatType.DamageMultiplierBosses), 6);
+			Assert.Equal(bonusBefore, Game.Player.ReadStat(PlayerStatType.DamageMultiplierBosses), 6);
 			Assert.Equal(0, Game.Data.GetBossData(0).numTimesCompleted);
 			Assert.Equal(0, Singleton<ClickGame>.Instance.bossManager.activeBossDef.defId);
 			Assert.True(Game.Data.GetBossData(0).timeRemainingS > 3600);
@@ -117,32 +117,28 @@ namespace TapTapDig.Tests
 			Game.Data.SetFlag(FlagType.SHOW_LUNAR_STORE);
 			TravelToMoon();
 			Game.Data.AwardMoonstones(1);
-			double statBefore = Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction);
+			double statBefore = Game.Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction);
 			Tap("lunarStoreButton");
 			Assert.Contains(LUNAR_ITEM + "nameLabel: \"Soft Obsidian\"", Game.Screen());
 
 			Tap(LUNAR_ITEM + "levelUpButtonUiItem");
 			DataLunarUpgrade data = Game.Data.GetLunarUpgradeData(0);
 			Assert.Equal(1, data.level);
-			Assert.Equal(statBefore + 5, Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction), 6);
+			Assert.Equal(statBefore + 5, Game.Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction), 6);
 			Assert.Equal(0, Game.Data.curMoonstones);
 			Assert.Contains("upgradesPurchasedLabel: \"Upgrades purchased: 1/40\"", Game.Screen());
 
 			// the next level costs 2: the button is disabled and the tap does nothing
 			Tap(LUNAR_ITEM + "levelUpButtonUiItem");
 			Assert.Equal(1, data.level);
-			Assert.Equal(statBefore + 5, Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction), 6);
+			Assert.Equal(statBefore + 5, Game.Player.ReadStat(PlayerStatType.ObsidianLayerHpReduction), 6);
 			Assert.Equal(0, Game.Data.curMoonstones);
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 
-		static Player Player { get { return Singleton<ClickGame>.Instance.player; } }
-
 		static void StartOnEarth()
 		{
-			Game.Start();
-			Game.Wait(3);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup(3);
 			Game.Wait(1);
 		}
 
@@ -174,11 +170,7 @@ namespace TapTapDig.Tests
 		// taps after closing any tutorial callout in the way
 		static void Tap(string path)
 		{
-			while (Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"))
-			{
-				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-				Game.Wait(0.5f);
-			}
+			Game.DismissTutorials();
 			Game.Tap(path);
 			Game.Wait(1);
 		}

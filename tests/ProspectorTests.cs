@@ -8,45 +8,35 @@ namespace TapTapDig.Tests
 	{
 		const string DIRT = "dirtBlocksClickAreaUiItem";
 		const string LEVEL_UP = "herosListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/upgradeButtonUiItem";
-		const string TUTORIAL_OK = "CalloutOneButtonTutorial(Clone)/buttonUiItem";
 		const string HERO = "dirtTopAreaPrefab(Clone)/hero";
 
 		static void StartWithMoney(double money)
 		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup();
 			if (money > 0) Game.Data.AwardMoney(money);
 			Game.Wait(1);
-			DismissTutorials();
-		}
-
-		static void DismissTutorials()
-		{
-			while (Game.Shows(TUTORIAL_OK)) { Game.Tap(TUTORIAL_OK); Game.Wait(0.5f); }
+			Game.DismissTutorials();
 		}
 
 		static void LevelUpTo(int level)
 		{
-			while (Game.Data.GetHeroData(0).level < level) { Game.Tap(LEVEL_UP); DismissTutorials(); }
+			while (Game.Data.GetHeroData(0).level < level) { Game.Tap(LEVEL_UP); Game.DismissTutorials(); }
 		}
 
 		static string Text(string path) { return Commands.Find(path).GetComponent<TMPro.TextMeshPro>().text; }
-
-		static Player Player { get { return Singleton<ClickGame>.Instance.player; } }
 
 		[Fact]
 		public void LevellingTheProspectorSpendsMoneyAndRaisesTapDamage()
 		{
 			StartWithMoney(100);
-			double damageBefore = Player.clickDamage;
+			double damageBefore = Game.Player.clickDamage;
 
 			Game.Tap(LEVEL_UP);
 
 			Assert.Equal(2, Game.Data.GetHeroData(0).level);
 			Assert.Equal(95, Game.Data.curMoney);
-			Assert.True(Player.clickDamage > damageBefore);
-			Assert.Equal(Player.clickDamage.SpecialFormat() + " tap damage", Text("clickDamageLabel"));
+			Assert.True(Game.Player.clickDamage > damageBefore);
+			Assert.Equal(Game.Player.clickDamage.SpecialFormat() + " tap damage", Text("clickDamageLabel"));
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 
@@ -67,14 +57,14 @@ namespace TapTapDig.Tests
 			StartWithMoney(1e6);
 			LevelUpTo(40);
 			Game.Tap("heroSkillListItemPrefab(Clone)/upgradeButtonUiItem#4");
-			DismissTutorials();
+			Game.DismissTutorials();
 			Assert.True(Game.Data.GetHeroSkillData(3).isPurchased);
-			double damage = Player.clickDamage;
+			double damage = Game.Player.clickDamage;
 
 			Game.Tap("heroSkillPrefab(Clone)/uiItem#4");
 			Game.Wait(1);
 
-			Assert.Equal(damage * 2, Player.clickDamage);
+			Assert.Equal(damage * 2, Game.Player.clickDamage);
 			Assert.Contains("tap damage", Text("clickDamageLabel"));
 			Assert.Equal((damage * 2).SpecialFormat() + " tap damage", Text("clickDamageLabel"));
 			Assert.Contains("heroSkillPrefab(Clone)/activeTimeRemainingLabel: \"00:2", Game.Screen());
@@ -82,7 +72,7 @@ namespace TapTapDig.Tests
 			Game.Wait(30);
 			Game.Tap("heroSkillPrefab(Clone)/uiItem#4");
 
-			Assert.Equal(damage, Player.clickDamage);
+			Assert.Equal(damage, Game.Player.clickDamage);
 			Assert.Contains("heroSkillPrefab(Clone)/cooldownLabel: \"14:", Game.Screen());
 			Assert.Equal(1, Game.Data.ReadStatInt(GameStatType.PROSPECTOR_SKILLS_USED));
 			Assert.Equal(0, EngineLoop.exceptionCount);
@@ -116,7 +106,7 @@ namespace TapTapDig.Tests
 			Game.Wait(3);
 			Game.Data.AwardPendingPrestigeFossils(30);
 			Game.Wait(1);
-			DismissTutorials();
+			Game.DismissTutorials();
 			ClickGame game = Singleton<ClickGame>.Instance;
 			double money = Game.Data.curMoney;
 			int layer = Game.Data.activePlanetData.curLayerId;

@@ -12,27 +12,16 @@ namespace TapTapDig.Tests
 		const string NORMAL = GameSaveManager.PLAYER_PREFS_NORMAL_KEY_NAME;
 		const string BACKUP = GameSaveManager.PLAYER_PREFS_BACKUP_KEY_NAME;
 
-		static void DismissCallouts()
-		{
-			while (Game.Shows("CalloutOneButtonTutorial(Clone)/buttonUiItem"))
-			{
-				Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
-				Game.Wait(1);
-			}
-		}
-
 		// digs the first layer, then hires the first digger with money the test gives itself
 		static void DigAndHireADigger()
 		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup();
 			Game.Tap("dirtBlocksClickAreaUiItem", 10);
 			Game.Wait(3);
 			Game.Data.AwardMoney(20);
-			DismissCallouts();
+			Game.DismissTutorials();
 			Game.Tap("tabs[1]");
-			DismissCallouts();
+			Game.DismissTutorials();
 			Game.Tap("diggersListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/upgradeButtonUiItem");
 			Assert.Equal(1, Game.Data.GetDiggerData(0).level);
 		}
@@ -104,13 +93,9 @@ namespace TapTapDig.Tests
 			PlayerPrefs.SetString(NORMAL, Convert.ToBase64String(stream.ToArray()));
 			PlayerPrefs.Save();
 
-			TextWriter console = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut(log);
-			try { Game.Start(keepSave: true); }
-			finally { Console.SetOut(console); }
+			string log = Game.Printed(() => Game.Start(keepSave: true));
 
-			Assert.Contains("GameSaveUpdates - updating from version [8] to version [9]", log.ToString());
+			Assert.Contains("GameSaveUpdates - updating from version [8] to version [9]", log);
 			Assert.Equal(9, Game.Data.gameSaveVersion);
 			Assert.Equal(13, Game.Data.curMoney);
 			Assert.False(Game.Data.GetPlanetData(1).isUnlocked);

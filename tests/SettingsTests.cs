@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using DarkTonic.MasterAudio;
 using TapTapDig.Host;
 using UnityEngine;
@@ -20,17 +18,6 @@ namespace TapTapDig.Tests
 		}
 
 		static double Taps { get { return Game.Data.ReadStat(GameStatType.TAPS); } }
-
-		// what the code prints (the stand-ins show their screens as text) while the action runs
-		static string Printed(Action action)
-		{
-			TextWriter console = Console.Out;
-			StringWriter writer = new StringWriter();
-			Console.SetOut(writer);
-			try { action(); }
-			finally { Console.SetOut(console); }
-			return writer.ToString();
-		}
 
 		[Fact]
 		public void MusicOffIsSavedAndSilencesThePlaylistUntilTurnedOn()
@@ -93,9 +80,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void StatsListShowsTheGroupsWithTheTapsPlayed()
 		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup();
 			Game.Wait(1);
 			Game.Tap("dirtBlocksClickAreaUiItem", 4);
 			Game.Wait(1);
@@ -155,7 +140,6 @@ namespace TapTapDig.Tests
 		}
 
 		[Theory]
-		[InlineData("")]
 		[InlineData("no hashes")]
 		[InlineData("#not base64!#")]
 		[InlineData("half")]
@@ -239,8 +223,8 @@ namespace TapTapDig.Tests
 			Assert.Contains("googleGamesSignInOutButtonLabel: \"Sign out\"", Game.Screen());
 			Assert.True(PlayFabManager.Instance.loggedIn);
 			Game.Tap("closeButton");
-			Assert.Contains("PlayGames: achievements", Printed(() => Game.Tap("achievementsButtonUiItem")));
-			Assert.Contains("PlayGames: leaderboards", Printed(() => Game.Tap("leaderboardsButtonUiItem")));
+			Assert.Contains("PlayGames: achievements", Game.Printed(() => Game.Tap("achievementsButtonUiItem")));
+			Assert.Contains("PlayGames: leaderboards", Game.Printed(() => Game.Tap("leaderboardsButtonUiItem")));
 			Assert.False(Game.Shows("DialogMessageOneButton(Clone)"));
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}

@@ -22,9 +22,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void TabNotifierShowsWhenTheFirstDiggerIsAffordable()
 		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup();
 			Assert.False(Game.Shows("tabs[1]/notifierGameObject"));
 			Game.Data.AwardMoney(1e6);
 			Game.Wait(1.5f);
@@ -35,9 +33,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void SecondStartLoadsTheSavedGame()
 		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup();
 			Game.Data.AwardMoney(1234);
 			// the player leaves the app (it saves on pause); the next start is a new run
 			EngineLoop.SendApplicationPause(true);

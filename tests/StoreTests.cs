@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -14,9 +12,7 @@ namespace TapTapDig.Tests
 
 		static void OpenStore(int diamonds)
 		{
-			Game.Start();
-			Game.Wait(3);
-			Game.Tap("acceptButton");
+			Game.StartPastPrivacyPopup(3);
 			Game.Data.AwardDiamonds(diamonds);
 			Game.Wait(1);
 			Game.Tap("CalloutOneButtonTutorial(Clone)/buttonUiItem");
@@ -94,18 +90,7 @@ namespace TapTapDig.Tests
 		public void TwitterGivesItsDiamondsOnce()
 		{
 			OpenStore(5);
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try
-			{
-				Game.Tap(LIST + "freeDiamondsListItemPrefab(Clone)/actionButtonUiItem");
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			Assert.Contains("[OpenURL] http://twitter.com/", output.ToString());
+			Assert.Contains("[OpenURL] http://twitter.com/", Game.Printed(() => Game.Tap(LIST + "freeDiamondsListItemPrefab(Clone)/actionButtonUiItem")));
 			// back from the browser
 			EngineLoop.SendApplicationPause(true);
 			EngineLoop.SendApplicationPause(false);

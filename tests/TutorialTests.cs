@@ -9,24 +9,12 @@ namespace TapTapDig.Tests
 		const string TUTORIAL_OK = "CalloutOneButtonTutorial(Clone)/buttonUiItem";
 		const string COMIC_SHIELD = "PopupDarknessOverlay(Clone)";
 
-		static void StartPastPrivacyPopup()
-		{
-			Game.Start();
-			Game.Wait(1);
-			Game.Tap("acceptButton");
-		}
-
 		// the next start runs on what the save holds (layers dug, tutorials viewed...)
 		static void Restart()
 		{
 			Game.Data.SaveData();
 			Game.Start(keepSave: true);
 			Game.Wait(1);
-		}
-
-		static void DismissTutorials()
-		{
-			while (Game.Shows(TUTORIAL_OK)) Game.Tap(TUTORIAL_OK);
 		}
 
 		[Fact]
@@ -53,7 +41,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void LevelUpHeroTutorialIsMarkedViewedAndUnlockSkillsFollowsAtLevelFour()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Game.Data.AwardMoney(5);
 			Game.Wait(1);
 			Assert.Contains("CalloutOneButtonTutorial(Clone)/label: \"Level up the Prospector to tap harder.\"", Game.Screen());
@@ -76,7 +64,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void HudInfoIconShowsItsTooltipUntilTappedOutside()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Game.Tap("clickDamageUiItem");
 			Assert.Contains("CalloutSimpleText(Clone)/label: \"Tap damage: 25\"", Game.Screen());
 			Game.Tap("CalloutClickShield(Clone)");
@@ -90,7 +78,7 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void EarthwormPastTheTenthLayerCanBeTappedForDiamonds()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Game.Data.activePlanetData.curLayerId = 10;
 			Restart();
 			// the manager's Start sets 20 to 30 s before the first one
@@ -108,19 +96,19 @@ namespace TapTapDig.Tests
 		[Fact]
 		public void CoreSampleOpensTheComicAndThenItsTutorial()
 		{
-			StartPastPrivacyPopup();
+			Game.StartPastPrivacyPopup();
 			Game.Data.activePlanetData.curLayerId = ClickGame.Instance.planetTimeline.numLayers - 30;
 			Restart();
 			Game.Data.AwardMoney(1e9);
 			// buy the Prospector's max levels (Buy x1 -> x10 -> x25 -> x100 -> Max), past the tutorials on the way
 			for (int i = 0; i < 4; i++)
 			{
-				DismissTutorials();
+				Game.DismissTutorials();
 				Game.Tap("currentBuyMultipleButton");
 			}
-			DismissTutorials();
+			Game.DismissTutorials();
 			Game.Tap("upgradeButtonUiItem");
-			DismissTutorials();
+			Game.DismissTutorials();
 
 			for (int i = 0; i < 20 && !Game.Shows("PopupCoreSampleComic(Clone)"); i++) Game.Tap(DIRT);
 			Assert.True(Game.Shows("PopupCoreSampleComic(Clone)"));

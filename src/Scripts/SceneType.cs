@@ -1,5 +1,4 @@
 public enum SceneType
 {
-	Startup,
 	ClickGame
 }

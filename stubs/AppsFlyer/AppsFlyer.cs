@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 
 public static class AppsFlyer {
-	static string sDevKey;
 	static string sAppId;
 
-	public static void setAppsFlyerKey(string key) { sDevKey = key; }
+	public static void setAppsFlyerKey(string key) { } // the dev key matters only to the real service
 
 	public static void setAppID(string appId) { sAppId = appId; }
 
 	public static void init(string devKey, string callbackObjectName) {
-		sDevKey = devKey;
 		UnityEngine.Debug.Log("AppsFlyer: init app " + sAppId + " (callbacks to " + callbackObjectName + ")");
 	}
 

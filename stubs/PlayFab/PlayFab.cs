@@ -12,7 +12,6 @@ namespace PlayFab {
 
 	public class PlayFabError {
 		public PlayFabErrorCode Error;
-		public string ErrorMessage;
 	}
 
 	public static class PlayFabSettings {
@@ -53,13 +52,12 @@ namespace PlayFab {
 
 		static void Fail(Action<PlayFabError> errorCallback, PlayFabErrorCode code, string message) {
 			UnityEngine.Debug.Log("PlayFab: " + code + ": " + message);
-			if (errorCallback != null) errorCallback(new PlayFabError { Error = code, ErrorMessage = message });
+			if (errorCallback != null) errorCallback(new PlayFabError { Error = code });
 		}
 
 		public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback) {
 			Dictionary<string, Account> accounts = Load();
 			Account account;
-			bool created = false;
 			if (!accounts.TryGetValue(request.CustomId, out account)) {
 				if (!request.CreateAccount) {
 					Fail(errorCallback, PlayFabErrorCode.AccountNotFound, "No account for custom id " + request.CustomId);
@@ -68,14 +66,13 @@ namespace PlayFab {
 				account = new Account { PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant() };
 				accounts[request.CustomId] = account;
 				Save(accounts);
-				created = true;
 			}
 			sLoggedInPlayFabId = account.PlayFabId;
 			UnityEngine.Debug.Log("PlayFab: signed in as " + account.PlayFabId);
-			LoginResult result = new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created };
+			LoginResult result = new LoginResult { PlayFabId = account.PlayFabId };
 			if (request.InfoRequestParameters != null && request.InfoRequestParameters.GetUserAccountInfo) {
 				result.InfoResultPayload = new GetPlayerCombinedInfoResultPayload {
-					AccountInfo = new UserAccountInfo { PlayFabId = account.PlayFabId, TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName } }
+					AccountInfo = new UserAccountInfo { TitleInfo = new UserTitleInfo { DisplayName = account.DisplayName } }
 				};
 			}
 			if (resultCallback != null) resultCallback(result);
@@ -90,7 +87,7 @@ namespace PlayFab {
 			}
 			account.DisplayName = request.DisplayName;
 			Save(accounts);
-			if (resultCallback != null) resultCallback(new UpdateUserTitleDisplayNameResult { DisplayName = request.DisplayName });
+			if (resultCallback != null) resultCallback(new UpdateUserTitleDisplayNameResult());
 		}
 
 		public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback) {
@@ -147,7 +144,6 @@ namespace PlayFab.ClientModels {
 	}
 
 	public class UserAccountInfo {
-		public string PlayFabId;
 		public UserTitleInfo TitleInfo;
 	}
 
@@ -157,7 +153,6 @@ namespace PlayFab.ClientModels {
 
 	public class LoginResult {
 		public string PlayFabId;
-		public bool NewlyCreated;
 		public GetPlayerCombinedInfoResultPayload InfoResultPayload;
 	}
 
@@ -165,9 +160,7 @@ namespace PlayFab.ClientModels {
 		public string DisplayName;
 	}
 
-	public class UpdateUserTitleDisplayNameResult {
-		public string DisplayName;
-	}
+	public class UpdateUserTitleDisplayNameResult { }
 
 	public class GetUserDataRequest {
 		public string PlayFabId;

@@ -1,15 +1,8 @@
 // Stand-in for the SRDebugger plug-in (in-game debug panel, not available here): the host's `option` command is the
 // panel that calls SROptions members, so there is nothing to set up.
-using System;
 
 public static class SRDebug {
 	public static void Init() {
 		// The panel is the host's `option` command.
 	}
-}
-
-[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
-public sealed class SortAttribute : Attribute {
-	public readonly int SortPriority;
-	public SortAttribute(int priority) { SortPriority = priority; }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (Spine and Spine.Unity, skeletal animation not available here): records the
-// animation set on each track and the skin; each animation runs a nominal time in the frame loop, then raises
+// animation set on each track; each animation runs a nominal time in the frame loop, then raises
 // Complete (once, or at the end of every loop when looping).
 using System.Collections.Generic;
 
@@ -47,13 +47,11 @@ namespace Spine {
 		}
 	}
 
+	// Nothing is drawn here, so a skin or pose has nothing to change.
 	public class Skeleton {
-		public string skinName { get; private set; }
-		public int setupPoseCount { get; private set; }
+		public void SetSkin(string skinName) { }
 
-		public void SetSkin(string skinName) { this.skinName = skinName; }
-
-		public void SetToSetupPose() { setupPoseCount++; }
+		public void SetToSetupPose() { }
 	}
 }
 

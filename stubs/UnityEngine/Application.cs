@@ -19,8 +19,6 @@ namespace UnityEngine
 		public static bool quitRequested { get; private set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string identifier { get { return "org.cytetec.taptapdig"; } }
-		public static string version { get { return "1.0"; } }
-		public static bool isEditor { get { return false; } }
 
 		public static string dataPath
 		{
@@ -75,7 +73,6 @@ namespace UnityEngine
 		public static int width { get { return 750; } }
 		public static int height { get { return 1334; } }
 		public static ScreenOrientation orientation { get { return ScreenOrientation.Portrait; } set { } }
-		public static float dpi { get { return 326f; } }
 	}
 
 	public static class Debug
@@ -83,9 +80,6 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
 	}
 

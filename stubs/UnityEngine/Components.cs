@@ -9,9 +9,6 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get { return size * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 	}
 
 	public class Renderer : Component
@@ -23,7 +20,6 @@ namespace UnityEngine
 		public Vector3 localSize = Vector3.zero;
 
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(localSize, transform.lossyScale)); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class Collider : Component
@@ -41,18 +37,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public int cullingMask = -1;
-		public bool orthographic = true;
-		public float orthographicSize = Screen.height / 2f;
-		public float depth;
-
-		public static Camera main
-		{
-			get
-			{
-				GameObject go = GameObject.FindWithTag("MainCamera");
-				return go == null ? null : go.GetComponent<Camera>();
-			}
-		}
 
 		public static Camera[] allCameras
 		{
@@ -72,17 +56,10 @@ namespace UnityEngine
 			Vector3 pos = transform.position;
 			return new Vector3(pos.x + p.x, pos.y + p.y, pos.z + p.z);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 pos = transform.position;
-			return new Vector3(p.x - pos.x, p.y - pos.y, p.z - pos.z);
-		}
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static bool pause;
-		public static float volume = 1f;
 	}
 }

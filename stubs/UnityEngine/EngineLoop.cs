@@ -200,11 +200,6 @@ namespace UnityEngine
 			sInvokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return sInvokes.Exists(e => e.owner == owner && e.method == method);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in sInvokes.ToArray())

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -54,9 +53,7 @@ namespace UnityEngine
 				return parent == null ? !mTemplate : parent.gameObject.activeInHierarchy;
 			}
 		}
-		internal bool isTemplate { get { return mTransform.root.gameObject.mTemplate; } }
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -170,8 +167,6 @@ namespace UnityEngine
 
 		// calls the method on every MonoBehaviour of the object (with the value when the method takes one)
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -208,11 +203,6 @@ namespace UnityEngine
 			foreach (GameObject go in sAll)
 				if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return sAll.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
 		}
 
 		#endregion

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -39,9 +38,7 @@ namespace UnityEngine
 		public static Gyroscope gyro { get { return sGyro; } }
 
 		public static bool GetKeyDown(KeyCode key) { return sDownThisFrame.Contains(key); }
-		public static bool GetKey(KeyCode key) { return sDownThisFrame.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && sMouseDownThisFrame; }
-		public static bool GetMouseButton(int button) { return button == 0 && sMouseHeld; }
 		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
 
 		// host side: a key press seen by GetKeyDown during the next frame

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return mName; } set { mName = value; } }
 
-		public int GetInstanceID() { return mInstanceId; }
 
 		public override string ToString() { return string.Format("{0} ({1})", name, GetType().FullName); }
 		public override bool Equals(object other) { return other is Object && this == (Object)other; }
@@ -37,11 +36,6 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			EngineLoop.ScheduleDestroy(obj, t);
-		}
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj)) return;
-			EngineLoop.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -64,32 +58,18 @@ namespace UnityEngine
 
 		#region Instantiate
 
-		public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = Clone(source, parent, instantiateInWorldSpace);
-			if (original is GameObject) return copy;
-			return copy.mComponents[source.mComponents.IndexOf((Component)original)];
+			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			GameObject copy = Clone(source, parent);
+			if (original is GameObject) return (T)(Object)copy;
+			return (T)(Object)copy.mComponents[source.mComponents.IndexOf((Component)(Object)original)];
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate(original, position, rotation, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = Clone(source, parent, false, position);
-			if (original is GameObject) return copy;
-			return copy.mComponents[source.mComponents.IndexOf((Component)original)];
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		// Copies the hierarchy, its components and their fields (shallow), points references into the
 		// hierarchy at the copies, then awakes the copies (a placeholder prefab's copy stays a placeholder).
-		static GameObject Clone(GameObject source, Transform parent, bool worldSpace, Vector3? position = null)
+		static GameObject Clone(GameObject source, Transform parent)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			EngineLoop.sDeferAwake++;
@@ -100,10 +80,7 @@ namespace UnityEngine
 				copy.name = source.name + "(Clone)";
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
-				Vector3 worldPosition = source.transform.position;
-				if (parent != null) copy.transform.SetParent(parent, worldSpace);
-				if (position.HasValue) copy.transform.position = position.Value;
-				else if (worldSpace) copy.transform.position = worldPosition;
+				if (parent != null) copy.transform.SetParent(parent, false);
 			}
 			finally { EngineLoop.sDeferAwake--; }
 			EngineLoop.Awaken(copy);
@@ -176,22 +153,10 @@ namespace UnityEngine
 		#endregion
 	}
 
-	public struct Quaternion
-	{
-		public float x, y, z, w;
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-	}
-
 	#region Attributes
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 
 	// AddComponent also adds the components a class requires, as Unity does
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -201,9 +166,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
 	#endregion
 }

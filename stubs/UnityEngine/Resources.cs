@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		byte[] mBytes;
 
-		public TextAsset(string text) { mBytes = Encoding.UTF8.GetBytes(text); }
 		public TextAsset(byte[] bytes) { mBytes = bytes; }
 
 		public byte[] bytes { get { return mBytes; } }
@@ -25,11 +24,6 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public static class Resources

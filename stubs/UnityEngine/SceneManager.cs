@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return name != null; } }
 
 		// every loaded root object (those kept by DontDestroyOnLoad too), in creation order
 		public GameObject[] GetRootGameObjects()
@@ -23,7 +21,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		static Dictionary<string, Action> sBuilders = new Dictionary<string, Action>();
-		static List<string> sOrder = new List<string>();
 		static string sPending;
 		static Scene sActive;
 
@@ -32,7 +29,6 @@ namespace UnityEngine.SceneManagement
 		// host side: the builder that makes a scene's root objects
 		public static void RegisterScene(string name, Action builder)
 		{
-			if (!sOrder.Contains(name)) sOrder.Add(name);
 			sBuilders[name] = builder;
 		}
 
@@ -72,7 +68,7 @@ namespace UnityEngine.SceneManagement
 			finally { EngineLoop.sDeferAwake--; }
 			foreach (GameObject go in GameObject.sAll.ToArray())
 				if (!before.Contains(go) && !go.mDestroyed && go.transform.parent == null) EngineLoop.Awaken(go);
-			sActive = new Scene { name = name, buildIndex = sOrder.IndexOf(name) };
+			sActive = new Scene { name = name };
 			if (sceneLoaded != null) sceneLoaded(sActive, LoadSceneMode.Single);
 		}
 	}

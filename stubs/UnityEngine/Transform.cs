@@ -56,14 +56,11 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers) { mLocalEulerAngles += eulers; }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 translation) { position += translation; }
 
 		#region Hierarchy
 
 		public Transform parent { get { return mParent; } set { SetParent(value, true); } }
 		public Transform root { get { return mParent == null ? this : mParent.root; } }
-		public int childCount { get { return mChildren.Count; } }
-		public Transform GetChild(int index) { return mChildren[index]; }
 		public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
@@ -93,24 +90,6 @@ namespace UnityEngine
 			mParent = null;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in mChildren.ToArray()) child.SetParent(null);
-		}
-
-		public int GetSiblingIndex() { return mParent == null ? 0 : mParent.mChildren.IndexOf(this); }
-		public void SetAsLastSibling()
-		{
-			if (mParent == null) return;
-			mParent.mChildren.Remove(this);
-			mParent.mChildren.Add(this);
-		}
-		public void SetAsFirstSibling()
-		{
-			if (mParent == null) return;
-			mParent.mChildren.Remove(this);
-			mParent.mChildren.Insert(0, this);
-		}
 
 		// "a/b/c": a path of child names below this transform
 		public Transform Find(string path)
@@ -127,14 +106,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string name) { return Find(name); }
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.mParent)
-				if (t == parent) return true;
-			return false;
-		}
 
 		#endregion
 	}

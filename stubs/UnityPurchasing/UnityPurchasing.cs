@@ -51,8 +51,7 @@ namespace UnityEngine.Purchasing {
 
 	public class ProductDefinition {
 		public readonly string id;
-		public readonly ProductType type;
-		public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+		public ProductDefinition(string id) { this.id = id; }
 	}
 
 	public class ProductMetadata {
@@ -100,7 +99,7 @@ namespace UnityEngine.Purchasing {
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type) {
 			products.RemoveAll(p => p.id == id);
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -123,7 +122,6 @@ namespace UnityEngine.Purchasing {
 	class LocalStore : IStoreController, IExtensionProvider, IAppleExtensions {
 		readonly IStoreListener mListener;
 		readonly ProductCollection mProducts;
-		Action<Product> mDeferredListener;
 		int mTransactionCount;
 
 		public LocalStore(IStoreListener listener, ConfigurationBuilder builder) {
@@ -155,7 +153,7 @@ namespace UnityEngine.Purchasing {
 		}
 
 		public void RegisterPurchaseDeferredListener(Action<Product> callback) {
-			mDeferredListener = callback;
+			// No purchase is ever deferred in this store.
 		}
 	}
 }

@@ -206,7 +206,6 @@ public class tk2dSpriteAnimationClip
 	public const float NOMINAL_FPS = 24f;
 	public const int NOMINAL_FRAMES = 12;
 
-	public string name = "";
 	public float fps = NOMINAL_FPS;
 	public int frameCount = NOMINAL_FRAMES;
 }

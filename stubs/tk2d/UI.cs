@@ -115,7 +115,6 @@ public class tk2dUIScrollableArea : MonoBehaviour
 
 	public float ContentLength { get { return contentLength; } set { contentLength = value; UpdateScroll(); } }
 	public float VisibleAreaLength { get { return visibleAreaLength; } set { visibleAreaLength = value; UpdateScroll(); } }
-	public float Value { get { return percent; } set { SetScrollPercentWithoutEvent(value); } }
 
 	public void SetScrollPercentWithoutEvent(float newScrollPercent)
 	{

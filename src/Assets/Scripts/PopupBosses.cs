@@ -240,9 +240,4 @@ public class PopupBosses : PopupBase
 			watchAdButtonLabel.text = L.Get("ButtonWatchAdTimeRemaining").Replace("[time]", Helpers.FormatTimeHoursMinutesAndSeconds((int)mBossManager.timeUntilShowRubyDropChanceIncreaseAdOfferS));
 		}
 	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
-	}
 }

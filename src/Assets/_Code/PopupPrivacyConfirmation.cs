@@ -54,9 +54,4 @@ public class PopupPrivacyConfirmation : PopupBase
 		Application.OpenURL(Constants.URL_EULA);
 	}
 	#endregion
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
-	}
 }

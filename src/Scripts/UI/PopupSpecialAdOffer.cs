@@ -111,9 +111,4 @@ public class PopupSpecialAdOffer : PopupBase
 		iconSprite.SetSprite(mAdOfferDef.spriteName);
 		descLabel.text = mAdOfferDef.description;
 	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
-	}
 }

@@ -7,8 +7,8 @@ public static class SoundEffect
 		MasterAudio.PlaySoundAndForget(soundName, volume);
 	}
 
-	public static PlaySoundResult PlayAndReturnSoundResult(string soundName, float volume = 1f)
+	public static PlaySoundResult PlayAndReturnSoundResult(string soundName)
 	{
-		return MasterAudio.PlaySound(soundName, volume);
+		return MasterAudio.PlaySound(soundName);
 	}
 }

@@ -98,9 +98,4 @@ public class PopupPrestigeDetails : PopupBase
 		pendingFossilsLabel.text = playerDataManager.curPendingPrestigeFossils.SpecialFormat();
 		fossilsAfterPrestigeLabel.text = (playerDataManager.curFossils + playerDataManager.curPendingPrestigeFossils).SpecialFormat();
 	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
-	}
 }
