@@ -66,12 +66,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { mSeconds = seconds; }
 	}
 
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float mSeconds;
-		public WaitForSecondsRealtime(float seconds) { mSeconds = seconds; }
-	}
-
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -81,7 +75,6 @@ namespace UnityEngine
 		internal Coroutine mWaitingOn;
 		internal int mResumeFrame;
 		internal float mResumeTime;
-		internal bool mRealtime;
 		internal bool mDone;
 	}
 }

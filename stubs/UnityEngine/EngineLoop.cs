@@ -69,15 +69,6 @@ namespace UnityEngine
 			}
 		}
 
-		// GameObject.SendMessage: the one-argument form of the method, else the one without; true if there was one
-		internal static bool SendMessage(Component target, string method, object value)
-		{
-			bool hasOne = FindMethod(target.GetType(), method, 1) != null;
-			if (!hasOne && FindMethod(target.GetType(), method, 0) == null) return false;
-			Send(target, method, hasOne ? new object[] { value } : null);
-			return true;
-		}
-
 		static void SendToAll(string method, object[] args)
 		{
 			foreach (GameObject go in GameObject.sAll.ToArray())
@@ -245,13 +236,7 @@ namespace UnityEngine
 			co.mWaitingOn = null;
 			co.mResumeFrame = Time.frameCount + 1;
 			co.mResumeTime = 0f;
-			co.mRealtime = false;
 			if (y is WaitForSeconds) co.mResumeTime = Time.time + ((WaitForSeconds)y).mSeconds;
-			else if (y is WaitForSecondsRealtime)
-			{
-				co.mRealtime = true;
-				co.mResumeTime = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)y).mSeconds;
-			}
 			else if (y is Coroutine) co.mWaitingOn = (Coroutine)y;
 			else if (y is IEnumerator) co.mWaitingOn = StartCoroutine(co.mOwner, (IEnumerator)y);
 		}
@@ -264,7 +249,7 @@ namespace UnityEngine
 				if (co.mOwner == null) { co.mDone = true; continue; }
 				if (Time.frameCount < co.mResumeFrame) continue;
 				if (co.mWaitingOn != null && !co.mWaitingOn.mDone) continue;
-				if ((co.mRealtime ? Time.realtimeSinceStartup : Time.time) < co.mResumeTime) continue;
+				if (Time.time < co.mResumeTime) continue;
 				Step(co);
 			}
 			sCoroutines.RemoveAll(co => co.mDone);

@@ -30,7 +30,7 @@ namespace UnityEngine
 	{
 		static HashSet<KeyCode> sPressed = new HashSet<KeyCode>();      // set by the host, for the next frame
 		static HashSet<KeyCode> sDownThisFrame = new HashSet<KeyCode>();
-		static bool sMousePressed, sMouseDownThisFrame, sMouseHeld;
+		static bool sMousePressed, sMouseDownThisFrame;
 		static Gyroscope sGyro = new Gyroscope();
 
 		public static Vector3 mousePosition { get; private set; }
@@ -55,7 +55,6 @@ namespace UnityEngine
 			sDownThisFrame = sPressed;
 			sPressed = new HashSet<KeyCode>();
 			sMouseDownThisFrame = sMousePressed;
-			sMouseHeld = sMousePressed;
 			sMousePressed = false;
 		}
 	}

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 
@@ -16,7 +15,6 @@ namespace UnityEngine
 			unscaledDeltaTime = frameTime;
 			deltaTime = frameTime * timeScale;
 			time += deltaTime;
-			unscaledTime += frameTime;
 			realtimeSinceStartup += frameTime;
 			frameCount++;
 		}
@@ -24,7 +22,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			timeScale = 1f;
-			deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
+			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
 			frameCount = 0;
 		}
 	}
