@@ -82,6 +82,10 @@ namespace TapTapDig.Tests
 			Game.Tap("PopupDiggerDetails(Clone)/closeButton");
 			Game.Wait(1);
 			Assert.False(Game.Shows("PopupDiggerDetails(Clone)"));
+			// opened again, it shows the digger's figure again
+			Game.Tap(FIRST_DIGGER + "/uiItem");
+			Game.Wait(1);
+			Assert.True(Game.Shows("PopupDiggerDetails(Clone)/diggers[0]"));
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 

@@ -41,8 +41,12 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && sMouseDownThisFrame; }
 		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
 
-		// host side: a key press seen by GetKeyDown during the next frame
-		public static void PressKey(KeyCode key) { sPressed.Add(key); }
+		// host side: a key press seen by GetKeyDown during the next frame (Mouse0: a click, as a tap makes)
+		public static void PressKey(KeyCode key)
+		{
+			sPressed.Add(key);
+			if (key == KeyCode.Mouse0) sMousePressed = true;
+		}
 		// host side: move the pointer; clicked = the button goes down during the next frame
 		public static void SetPointer(Vector3 position, bool clicked)
 		{

@@ -70,7 +70,8 @@ namespace UnityEngine
 			bool wasActive = gameObject.activeInHierarchy;
 			Vector3 worldPosition = position;
 			Vector3 worldScale = lossyScale;
-			if (mParent != null) mParent.mChildren.Remove(this);
+			// as Unity's: a parent being destroyed still lets its child go
+			if ((object)mParent != null) mParent.mChildren.Remove(this);
 			mParent = newParent;
 			if (newParent != null) newParent.mChildren.Add(this);
 			if (worldPositionStays)
