@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,15 @@ namespace TapTapDig.Tests
 		{
 			Assert.Equal("Pickaxe Pete", L.Get("DiggerName_{0}", 1));
 			Assert.Equal("#DiggerName_99#", L.Get("DiggerName_{0}", 99));
+			// texts as their callers fill them in, and none is its own key split into words
+			Assert.Equal("To level 12\n+5", L.Get("HeroUpgradeButtonLabelMultipleLevels").Replace("[level]", "12").Replace("[damage]", "5"));
+			Assert.Equal("1K coins now: 24 hours of digging", L.Get("CashStoreItemDesc_8").Replace("[quantity]", "24").Replace("[value]", "1K"));
+			Assert.Equal("Big Bang unlocks at 50 pending fossils", L.Get("ButtonPrestigeLocked").Replace("[num]", "50"));
+			Assert.Equal("+5% Pickaxe Pete damage", L.Get("PlayerStatDesc_12").Replace("[value]", "5"));
+			Assert.Equal("Skip the remaining ads and get this reward now?", L.Get("AdRewardSkipConfirmation"));
+			Func<string, string> letters = text => new string(text.Where(char.IsLetterOrDigit).Select(char.ToLowerInvariant).ToArray());
+			Assert.DoesNotContain(File.ReadLines(Path.Combine(Application.dataPath, "Resources", "Strings", "English.txt")),
+				line => line.Contains('=') && letters(line.Remove(line.IndexOf('='))) == letters(line.Substring(line.IndexOf('=') + 1)));
 		}
 	}
 }
