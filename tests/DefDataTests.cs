@@ -52,7 +52,7 @@ namespace TapTapDig.Tests
 			// texts as their callers fill them in, and none is its own key split into words
 			Assert.Equal("To level 12\n+5", L.Get("HeroUpgradeButtonLabelMultipleLevels").Replace("[level]", "12").Replace("[damage]", "5"));
 			Assert.Equal("1K coins now: 24 hours of digging", L.Get("CashStoreItemDesc_8").Replace("[quantity]", "24").Replace("[value]", "1K"));
-			Assert.Equal("Big Bang unlocks at 50 pending fossils", L.Get("ButtonPrestigeLocked").Replace("[num]", "50"));
+			Assert.Equal("Pending fossils needed for Big Bang: 1", L.Get("ButtonPrestigeLocked").Replace("[num]", "1"));
 			Assert.Equal("+5% Pickaxe Pete damage", L.Get("PlayerStatDesc_12").Replace("[value]", "5"));
 			Assert.Equal("Skip the remaining ads and get this reward now?", L.Get("AdRewardSkipConfirmation"));
 			Func<string, string> letters = text => new string(text.Where(char.IsLetterOrDigit).Select(char.ToLowerInvariant).ToArray());

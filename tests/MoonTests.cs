@@ -21,7 +21,7 @@ namespace TapTapDig.Tests
 			Game.Data.AwardRubies(1001);
 			Game.Wait(1);
 			Tap("claimRewardsButton");
-			Assert.Contains("resultsLabel: \"Boss player won\"", Game.Screen());
+			Assert.Contains("resultsLabel: \"You won!\"", Game.Screen());
 			Tap("claimButton");
 			Game.Wait(5);
 
@@ -44,7 +44,7 @@ namespace TapTapDig.Tests
 			Game.Data.GetBossData(0).timeRemainingS = 1;
 			Game.Wait(2);
 			Tap("claimRewardsButton");
-			Assert.Contains("resultsLabel: \"Boss player lost\"", Game.Screen());
+			Assert.Contains("resultsLabel: \"You lost\"", Game.Screen());
 			Assert.True(Game.Shows("DialogClaimBossRewards(Clone)/coinsRewardLabel"));
 			Tap("claimButton");
 			Game.Wait(5);
