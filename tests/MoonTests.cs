@@ -70,7 +70,7 @@ namespace TapTapDig.Tests
 			Tap("closeButton");
 
 			BuyTapDamage();
-			while (Singleton<ClickGame>.Instance.curLayerId < 40) { Tap("dirtBlocksClickAreaUiItem"); Game.Wait(0.2f); }
+			while (Singleton<ClickGame>.Instance.curLayerId < 80) { Tap("dirtBlocksClickAreaUiItem"); Game.Wait(0.2f); }
 			Assert.True(Game.Data.GetPlanetData(1).isUnlocked);
 			Assert.True(Game.Data.activePlanetData.furthestPercentComplete > 0);
 			Assert.Contains("planetProgressLabel: \"Region 2,", Game.Screen());
@@ -86,6 +86,22 @@ namespace TapTapDig.Tests
 			PopupPlanetProgress popup = TapTapDig.Host.Commands.Find("PopupPlanetProgress(Clone)").GetComponent<PopupPlanetProgress>();
 			Assert.Equal(1f - percent, popup.tunnelOverlaySprite.clipTopRight.y, 4);
 			Assert.Equal(0, EngineLoop.exceptionCount);
+		}
+
+		// the shipped def data's Earth: digging its obsidian layers passes the pending fossils that show the Big Bang
+		[Fact]
+		public void EarthsObsidianLayersGiveThePendingFossilsForTheBigBang()
+		{
+			Game.Start();
+			PlanetTimeline earth = new PlanetTimeline(Singleton<DefDataManager>.Instance.GetPlanetDef(0));
+			PlanetLayerInfo info = new PlanetLayerInfo();
+			double fossils = 0;
+			for (int i = 0; i < earth.numLayers; i++)
+			{
+				earth.GetLayerInfo(i, ref info);
+				if (info.isObsidian) fossils += info.fossils;
+			}
+			Assert.True(fossils > Constants.PENDING_FOSSILS_NEEDED_FOR_BIG_BANG_LIST_ITEM_TUTORIAL, fossils + " fossils");
 		}
 
 		[Fact]
