@@ -5,7 +5,8 @@
 // as Unity's serializer leaves them, strings, lists and arrays are never null and [Serializable] classes exist.
 // Array and list lengths (and the few inspector values a job needs) come from Resources/placeholder_layout.txt,
 // lines such as "tk2dUIExtTabContainerBottomLists.tabs = 6"; "Owner.field.member = value" sets a member of the
-// component made for Owner's field; a reference's value names an object above it (the nearest of that name);
+// component made for Owner's field (or given it by a "+" line); a reference's value names an object above it (the
+// nearest of that name), or with a closing "/" ("cooldownParent/") the object to make the field's object under;
 // "Owner.tabs[1] + Component" gives the object made for that field (or element) one more component; a list length
 // may name the elements' component, "Owner.list = 3 tk2dTiledSprite".
 using System;
@@ -116,7 +117,7 @@ namespace UnityEngine
 					if (IsReference(ft))
 					{
 						if ((object)f.GetValue(c) != null) continue;
-						if (layout != null)
+						if (layout != null && !layout.EndsWith("/"))
 						{
 							// a component that the lookup adds takes the "Owner.field.member" lines, as a made one does
 							sFieldKeys = FieldKeys(c, f.Name);
@@ -125,7 +126,7 @@ namespace UnityEngine
 							sFieldKeys = null;
 							sFieldType = null;
 						}
-						else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft));
+						else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft, layout == null ? null : (GameObject)FindAbove(owner, layout.TrimEnd('/'), typeof(GameObject))));
 						continue;
 					}
 					Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
@@ -195,10 +196,11 @@ namespace UnityEngine
 			return keys;
 		}
 
-		// a "...Prefab" field gets a template, any other field a child object, with the field's component
-		static object Make(Component ownerComponent, string field, string name, Type type)
+		// a "...Prefab" field gets a template, any other field a child object (of parent, if given), with the field's
+		// component and its "+ Component" lines
+		static object Make(Component ownerComponent, string field, string name, Type type, GameObject parent = null)
 		{
-			GameObject owner = ownerComponent.gameObject;
+			GameObject owner = parent ?? ownerComponent.gameObject;
 			type = Concrete(type);
 			if (type == null) return null;
 			GameObject go;
@@ -210,16 +212,22 @@ namespace UnityEngine
 				go.transform.SetParent(owner.transform, false);
 			}
 			go.mPlaceholderDepth = owner.mPlaceholderDepth + 1;
-			if (type == typeof(GameObject)) return go;
+			Component made = type == typeof(GameObject) ? null : Add(go, type, ownerComponent, field);
+			List<string> extra;
+			for (Type t = ownerComponent.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+				if (sExtra.TryGetValue(t.Name + "." + name, out extra))
+					foreach (string component in extra) Add(go, type.Assembly.GetType(component, true), ownerComponent, field);
+			return (object)made ?? go;
+		}
+
+		// a component of the object made for Owner's field: it takes the lines "Owner.field.member = value"
+		static Component Add(GameObject go, Type type, Component ownerComponent, string field)
+		{
 			sFieldKeys = FieldKeys(ownerComponent, field);
 			sFieldType = type;
 			Component made = go.AddComponent(type);
 			sFieldKeys = null;
 			sFieldType = null;
-			List<string> extra;
-			for (Type t = ownerComponent.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-				if (sExtra.TryGetValue(t.Name + "." + name, out extra))
-					foreach (string component in extra) go.AddComponent(type.Assembly.GetType(component, true));
 			return made;
 		}
 	}

@@ -64,6 +64,7 @@ public class tk2dBaseSprite : MonoBehaviour
 	tk2dSpriteDefinition mDefinition;
 	[SerializeField] Color _color = Color.white;
 	[SerializeField] Vector3 _scale = Vector3.one;
+	[SerializeField] string _spriteName; // the sprite a prefab shows (tk2d keeps its collection and sprite id)
 
 	void Awake() { UpdateRenderer(); }
 
@@ -78,7 +79,7 @@ public class tk2dBaseSprite : MonoBehaviour
 
 	public tk2dSpriteDefinition GetCurrentSpriteDef()
 	{
-		if (mDefinition == null) mDefinition = new tk2dSpriteDefinition("");
+		if (mDefinition == null) mDefinition = new tk2dSpriteDefinition(_spriteName ?? "");
 		return mDefinition;
 	}
 
