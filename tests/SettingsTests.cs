@@ -78,7 +78,7 @@ namespace TapTapDig.Tests
 		}
 
 		[Fact]
-		public void StatsListShowsTheGroupsWithTheTapsPlayed()
+		public void StatsButtonShowsTheStatsAloneWithTheTapsPlayed()
 		{
 			Game.StartPastPrivacyPopup();
 			Game.Wait(1);
@@ -92,6 +92,8 @@ namespace TapTapDig.Tests
 			Assert.Contains("titleLabel: \"This Big Bang\"", screen);
 			Assert.Contains("headingsLabel: \"Taps\\nDamage dealt", screen);
 			Assert.Contains("valuesLabel: \"4\\n", screen);
+			Assert.DoesNotContain("statsButtonUiItem", screen);
+			Assert.DoesNotContain("exportSaveButtonUiItem", screen);
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 
