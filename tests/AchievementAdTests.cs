@@ -73,6 +73,7 @@ namespace TapTapDig.Tests
 			Assert.Matches("adOfferMultiplierTimeRemainingLabel: \"04:5[0-9]\"", screen);
 			Player player = ClickGame.Instance.player;
 			Assert.Equal(2, Math.Max(player.damageMultiplierAdOffers, player.moneyMultiplierAdOffers), 6);
+			Assert.Contains("adOfferMultiplierIcon: sprite \"" + (player.damageMultiplierAdOffers > 1 ? "hud_ad_bonus_damage" : "hud_ad_bonus_coins") + "\"", screen);
 			Assert.Equal(1, Game.Data.ReadStat(GameStatType.ADS_WATCHED));
 			// the first ad watched shows the ad rewards list's items
 			Game.Tap("tabs[5]");
