@@ -25,7 +25,7 @@ namespace TapTapDig.Tests
 			Game.Wait(1);
 			string screen = Game.Screen();
 			Assert.Contains("NotificationAchievementComplete(Clone)/descriptionLabel: \"Damage dealt achievement", screen);
-			Assert.Contains("NotificationAchievementComplete(Clone)/rewardLabel: \"Reward: +5% money achievements\"", screen);
+			Assert.Contains("NotificationAchievementComplete(Clone)/rewardLabel: \"Reward: +5% coins\"", screen);
 			Assert.Equal(before + 0.05, player.moneyMultiplierAchievements, 6);
 			Assert.Equal(1, Game.Data.GetAchievementData(1).level);
 			Assert.Equal(0, EngineLoop.exceptionCount);

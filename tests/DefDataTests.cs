@@ -54,6 +54,8 @@ namespace TapTapDig.Tests
 			Assert.Equal("1K coins now: 24 hours of digging", L.Get("CashStoreItemDesc_8").Replace("[quantity]", "24").Replace("[value]", "1K"));
 			Assert.Equal("Pending fossils needed for Big Bang: 1", L.Get("ButtonPrestigeLocked").Replace("[num]", "1"));
 			Assert.Equal("+5% Pickaxe Pete damage", L.Get("PlayerStatDesc_12").Replace("[value]", "5"));
+			// the achievements list's line for the next goal, as AchievementListItem fills it: [bonus] the reward so far, [value] the next one
+			Assert.Equal("Reward: +10% on top of +5% damage", L.Get("AchievementReward").Replace("[bonus]", L.Get("PlayerStatDesc_21").Replace("[value]", "5")).Replace("[value]", "10"));
 			Assert.Equal("Skip the remaining ads and get this reward now?", L.Get("AdRewardSkipConfirmation"));
 			Func<string, string> letters = text => new string(text.Where(char.IsLetterOrDigit).Select(char.ToLowerInvariant).ToArray());
 			Assert.DoesNotContain(File.ReadLines(Path.Combine(Application.dataPath, "Resources", "Strings", "English.txt")),

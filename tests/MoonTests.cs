@@ -63,7 +63,7 @@ namespace TapTapDig.Tests
 		{
 			StartOnEarth();
 			Tap("planetProgressButton");
-			Assert.Contains("travelToPlanetButtonLabel: \"Reach region 1 to unlock\"", Game.Screen());
+			Assert.Contains("travelToPlanetButtonLabel: \"Complete region 1 to unlock\"", Game.Screen());
 			Tap("buttonTravelToPlanetUiItem");
 			Game.Wait(3);
 			Assert.Equal(0, Game.Data.activePlanetDef.defId);
