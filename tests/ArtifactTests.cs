@@ -13,6 +13,7 @@ namespace TapTapDig.Tests
 		public void ArtifactBoughtWithFossilsIsListedAndApplies()
 		{
 			OpenStore(10);
+			Assert.DoesNotMatch("tabs\\[3\\]/.*: \"!\"", Game.Screen());
 			Game.Tap(POPUP + "buyArtifactItemsList[1]/uiItem");
 			DefArtifact artifact = Offered()[1];
 			double stat = Game.Player.ReadStat(artifact.playerStatTypeDefId);

@@ -12,6 +12,7 @@ namespace TapTapDig.Tests
 		public void BuildingShowsTimeRemainingAndAppliesItsBonusWhenBuilt()
 		{
 			OpenBuildings(100);
+			Assert.DoesNotMatch("tabs\\[2\\]/.*: \"!\"", Game.Screen());
 			double multiplier = Game.Player.ReadStat(PlayerStatType.DamageMultiplierBuildingsAllDiggers);
 			Build(WORKSHOP);
 			Assert.True(Game.Data.GetBuildingData(0).isBeingBuilt);

@@ -34,11 +34,16 @@ namespace TapTapDig.Tests
 			Game.Start(scene: "IsoTilesFullTestWithBg");
 			Game.Wait(0.1f);
 			Assert.Contains("IsoTilesFullTestWithBg/tilesParent/Layer2/*: 7 sprites", Game.Screen());
+			float bg = Commands.Find("dirtBgParent/dirtBgSprites[0]").transform.GetPositionY();
+			float wall = Commands.Find("tunnelWallOverlay/rightWallSprites[2]").transform.GetPositionY();
 			Input.SetPointer(Vector3.zero, true);
 			Game.Wait(0.5f);
 			// the top layer went under the others, the tiles moved up one layer
 			Assert.Equal(-3 * 80f, Commands.Find("tilesParent/Layer0").transform.GetLocalPositionY());
 			Assert.Equal(80f, Commands.Find("tilesParent").transform.GetPositionY(), 3);
+			// the background and the walls rose with their parents
+			Assert.Equal(bg + 80f * 0.3f, Commands.Find("dirtBgParent/dirtBgSprites[0]").transform.GetPositionY(), 3);
+			Assert.Equal(wall + 80f * 2, Commands.Find("tunnelWallOverlay/rightWallSprites[2]").transform.GetPositionY(), 3);
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 	}

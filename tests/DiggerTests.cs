@@ -78,6 +78,7 @@ namespace TapTapDig.Tests
 			Assert.True(upgrade.diggerUpgradeData.isPurchased);
 			Assert.Equal(money - upgrade.cost, Game.Data.curMoney, 6);
 			Assert.Equal(dps * (1 + upgrade.effectAmount / 100), DiggerDps, 6);
+			Assert.DoesNotContain("costLabel: \"0\"", Game.Screen());
 
 			Game.Tap("PopupDiggerDetails(Clone)/closeButton");
 			Game.Wait(1);
@@ -93,9 +94,11 @@ namespace TapTapDig.Tests
 		public void BuyTappedWithoutEnoughMoneyBuysNothing()
 		{
 			OpenDiggersTab(5);
+			Assert.Contains("tabs[1]/notifierGameObject/notifierValueLabel: \"!\"", Game.Screen());
 			Game.Tap(BUY);
 			Game.DismissTutorials();
 			Assert.Equal(1, Game.Data.GetDiggerData(0).level);
+			Assert.DoesNotMatch("tabs\\[1\\]/.*: \"!\"", Game.Screen());
 			Game.Data.AwardMoney(4);
 			Game.Tap(BUY);
 			Assert.Equal(1, Game.Data.GetDiggerData(0).level);

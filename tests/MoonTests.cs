@@ -45,7 +45,7 @@ namespace TapTapDig.Tests
 			Game.Wait(2);
 			Tap("claimRewardsButton");
 			Assert.Contains("resultsLabel: \"You lost\"", Game.Screen());
-			Assert.True(Game.Shows("DialogClaimBossRewards(Clone)/coinsRewardLabel"));
+			Assert.True(Game.Shows("DialogClaimBossRewards(Clone)/coinsGameObject/coinsRewardLabel"));
 			Tap("claimButton");
 			Game.Wait(5);
 

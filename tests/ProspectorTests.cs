@@ -75,6 +75,14 @@ namespace TapTapDig.Tests
 			Assert.Equal(damage, Game.Player.clickDamage);
 			Assert.Contains("heroSkillPrefab(Clone)/cooldownLabel: \"14:", Game.Screen());
 			Assert.Equal(1, Game.Data.ReadStatInt(GameStatType.PROSPECTOR_SKILLS_USED));
+
+			// at its top level the skill shows no button label nor cost
+			Game.Data.GetHeroSkillData(3).level = 24;
+			Game.Tap("heroSkillListItemPrefab(Clone)/upgradeButtonUiItem#4");
+			Assert.Equal(25, Game.Data.GetHeroSkillData(3).level);
+			string skills = Game.Screen();
+			Assert.DoesNotContain("Upgrade +", skills);
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(skills, "heroSkillListItemPrefab.*costLabel").Count);
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 

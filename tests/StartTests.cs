@@ -16,6 +16,7 @@ namespace TapTapDig.Tests
 			Assert.Contains("diamondLabel: \"0\"", screen);
 			Assert.Contains("dirtBlocksClickAreaUiItem [tap]", screen);
 			Assert.Contains("bottomLists/tabs[5] [tap]", screen);
+			Assert.DoesNotContain("coreSample", screen);
 			Assert.Equal(0, EngineLoop.exceptionCount);
 		}
 

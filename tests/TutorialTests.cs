@@ -121,6 +121,8 @@ namespace TapTapDig.Tests
 			Assert.False(Game.Shows("PopupCoreSampleComic(Clone)"));
 
 			Assert.Equal(1, Game.Data.curCoreSamples);
+			Assert.Contains("coreSamplesParentGameObject/coreSamplesLabel: \"1\"", Game.Screen());
+			Assert.DoesNotContain("hpLabel", Game.Screen());
 			Game.Wait(6);
 			Assert.Contains("CalloutOneButtonTutorial(Clone)/label: \"Core samples boost", Game.Screen());
 			Assert.Equal(0, EngineLoop.exceptionCount);

@@ -6,9 +6,10 @@
 // Array and list lengths (and the few inspector values a job needs) come from Resources/placeholder_layout.txt,
 // lines such as "tk2dUIExtTabContainerBottomLists.tabs = 6"; "Owner.field.member = value" sets a member of the
 // component made for Owner's field (or given it by a "+" line); a reference's value names an object above it (the
-// nearest of that name), or with a closing "/" ("cooldownParent/") the object to make the field's object under;
-// "Owner.tabs[1] + Component" gives the object made for that field (or element) one more component; a list length
-// may name the elements' component, "Owner.list = 3 tk2dTiledSprite".
+// nearest of that name), or with a closing "/" ("cooldownParent/", "a/b/") the object to make the field's object under,
+// even one made for a field declared later (a line waits for the objects its value names); "Owner.tabs[1] + Component"
+// gives the object made for that field (or element) one more component; a list length may name the elements' component
+// and, with a closing "/", their parent: "Owner.list = 3 tk2dTiledSprite", "Owner.list = 3 tk2dTiledSprite bgParent/".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,7 +87,7 @@ namespace UnityEngine
 		}
 
 		// a reference given by the layout: the nearest object of that name above (or at) the component's object,
-		// else a child of that name (one made for an earlier field: two fields on one object of the prefab)
+		// else a child of that name (one made for another field: two fields on one object of the prefab)
 		static object FindAbove(GameObject from, string name, Type type)
 		{
 			Transform found = null;
@@ -107,13 +108,16 @@ namespace UnityEngine
 				sFieldKeys = null;
 				sFieldType = null;
 			}
-			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+			for (int pass = 0; pass <= 2 * MAX_DEPTH; pass++) for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!IsSerialized(f)) continue;
 					Type ft = f.FieldType;
 					string layout = LayoutValue(c.GetType(), f.Name, fieldKeys);
+					// a field whose value names objects waits for them, whatever the order of the fields: a value with n "/"
+					// is taken in pass 2n, once the values with fewer "/" have made their objects; a reference ("a/b") in 2n + 1
+					if (pass != (layout == null ? 0 : layout.Split('/').Length * 2 - 2 + (IsReference(ft) && !layout.EndsWith("/") ? 1 : 0))) continue;
 					if (IsReference(ft))
 					{
 						if ((object)f.GetValue(c) != null) continue;
@@ -126,7 +130,7 @@ namespace UnityEngine
 							sFieldKeys = null;
 							sFieldType = null;
 						}
-						else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft, layout == null ? null : (GameObject)FindAbove(owner, layout.TrimEnd('/'), typeof(GameObject))));
+						else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft, Parent(owner, layout)));
 						continue;
 					}
 					Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
@@ -135,8 +139,8 @@ namespace UnityEngine
 						ICollection current = (ICollection)f.GetValue(c);
 						if (current != null && (current.Count > 0 || layout == null)) continue;
 						string[] length = layout == null ? null : layout.Split(' ');
-						Type made = length != null && length.Length > 1 ? element.Assembly.GetType(length[1], true) : element;
-						f.SetValue(c, MakeList(c, f.Name, ft, made, IsReference(element) && layout != null ? int.Parse(length[0], CultureInfo.InvariantCulture) : 0));
+						Type made = length != null && length.Length > 1 && !length[1].EndsWith("/") ? element.Assembly.GetType(length[1], true) : element;
+						f.SetValue(c, MakeList(c, f.Name, ft, made, IsReference(element) && layout != null ? int.Parse(length[0], CultureInfo.InvariantCulture) : 0, Parent(owner, layout)));
 					}
 					else if (layout != null) f.SetValue(c, ParseValue(layout, ft));
 					else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
@@ -147,15 +151,22 @@ namespace UnityEngine
 			}
 		}
 
+		// the object that a value's closing "/" word names ("3 tk2dTiledSprite dirtBgParent/"), to make the field's objects under
+		static GameObject Parent(GameObject owner, string layout)
+		{
+			return layout == null || !layout.EndsWith("/") ? null : (GameObject)FindAbove(owner, layout.Substring(layout.LastIndexOf(' ') + 1).TrimEnd('/'), typeof(GameObject));
+		}
+
 		// as Unity's serializer leaves them: a list or array is never null; a reference list gets its layout length
-		// ("= 3 tk2dTiledSprite": three elements made with that component, a subclass of the element type)
-		static IList MakeList(Component ownerComponent, string name, Type listType, Type element, int length)
+		// ("= 3 tk2dTiledSprite": three elements made with that component, a subclass of the element type; "= 3 tk2dTiledSprite
+		// dirtBgParent/": made under that object)
+		static IList MakeList(Component ownerComponent, string name, Type listType, Type element, int length, GameObject parent)
 		{
 			GameObject owner = ownerComponent.gameObject;
 			IList list = listType.IsArray ? (IList)Array.CreateInstance(listType.GetElementType(), length) : (IList)Activator.CreateInstance(listType);
 			for (int i = 0; i < length; i++)
 			{
-				object item = owner.mPlaceholderDepth < MAX_DEPTH ? Make(ownerComponent, name, string.Format("{0}[{1}]", name, i), element) : null;
+				object item = owner.mPlaceholderDepth < MAX_DEPTH ? Make(ownerComponent, name, string.Format("{0}[{1}]", name, i), element, parent) : null;
 				if (listType.IsArray) list[i] = item;
 				else list.Add(item);
 			}
