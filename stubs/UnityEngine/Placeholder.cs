@@ -15,6 +15,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -108,46 +109,47 @@ namespace UnityEngine
 				sFieldKeys = null;
 				sFieldType = null;
 			}
-			for (int pass = 0; pass <= 2 * MAX_DEPTH; pass++) for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-			{
+			List<KeyValuePair<FieldInfo, string>> fields = new List<KeyValuePair<FieldInfo, string>>();
+			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (IsSerialized(f)) fields.Add(new KeyValuePair<FieldInfo, string>(f, LayoutValue(c.GetType(), f.Name, fieldKeys)));
+			// a field whose value names objects waits for them, whatever the order of the fields: a value with n "/" is
+			// taken at rank 2n, once the values with fewer "/" have made their objects; a reference ("a/b") at 2n + 1
+			foreach (KeyValuePair<FieldInfo, string> field in fields.OrderBy(p => p.Value == null ? 0
+				: p.Value.Split('/').Length * 2 - 2 + (IsReference(p.Key.FieldType) && !p.Value.EndsWith("/") ? 1 : 0)))
+			{
+				FieldInfo f = field.Key;
+				Type ft = f.FieldType;
+				string layout = field.Value;
+				if (IsReference(ft))
 				{
-					if (!IsSerialized(f)) continue;
-					Type ft = f.FieldType;
-					string layout = LayoutValue(c.GetType(), f.Name, fieldKeys);
-					// a field whose value names objects waits for them, whatever the order of the fields: a value with n "/"
-					// is taken in pass 2n, once the values with fewer "/" have made their objects; a reference ("a/b") in 2n + 1
-					if (pass != (layout == null ? 0 : layout.Split('/').Length * 2 - 2 + (IsReference(ft) && !layout.EndsWith("/") ? 1 : 0))) continue;
-					if (IsReference(ft))
+					if ((object)f.GetValue(c) != null) continue;
+					if (layout != null && !layout.EndsWith("/"))
 					{
-						if ((object)f.GetValue(c) != null) continue;
-						if (layout != null && !layout.EndsWith("/"))
-						{
-							// a component that the lookup adds takes the "Owner.field.member" lines, as a made one does
-							sFieldKeys = FieldKeys(c, f.Name);
-							sFieldType = Concrete(ft);
-							f.SetValue(c, FindAbove(owner, layout, ft));
-							sFieldKeys = null;
-							sFieldType = null;
-						}
-						else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft, Parent(owner, layout)));
-						continue;
+						// a component that the lookup adds takes the "Owner.field.member" lines, as a made one does
+						sFieldKeys = FieldKeys(c, f.Name);
+						sFieldType = Concrete(ft);
+						f.SetValue(c, FindAbove(owner, layout, ft));
+						sFieldKeys = null;
+						sFieldType = null;
 					}
-					Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-					if (element != null)
-					{
-						ICollection current = (ICollection)f.GetValue(c);
-						if (current != null && (current.Count > 0 || layout == null)) continue;
-						string[] length = layout == null ? null : layout.Split(' ');
-						Type made = length != null && length.Length > 1 && !length[1].EndsWith("/") ? element.Assembly.GetType(length[1], true) : element;
-						f.SetValue(c, MakeList(c, f.Name, ft, made, IsReference(element) && layout != null ? int.Parse(length[0], CultureInfo.InvariantCulture) : 0, Parent(owner, layout)));
-					}
-					else if (layout != null) f.SetValue(c, ParseValue(layout, ft));
-					else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
-					else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
-						&& ft.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
-						f.SetValue(c, Activator.CreateInstance(ft));
+					else if (owner.mPlaceholderDepth < MAX_DEPTH) f.SetValue(c, Make(c, f.Name, f.Name, ft, Parent(owner, layout)));
+					continue;
 				}
+				Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+				if (element != null)
+				{
+					ICollection current = (ICollection)f.GetValue(c);
+					if (current != null && (current.Count > 0 || layout == null)) continue;
+					string[] length = layout == null ? null : layout.Split(' ');
+					Type made = length != null && length.Length > 1 && !length[1].EndsWith("/") ? element.Assembly.GetType(length[1], true) : element;
+					f.SetValue(c, MakeList(c, f.Name, ft, made, IsReference(element) && layout != null ? int.Parse(length[0], CultureInfo.InvariantCulture) : 0, Parent(owner, layout)));
+				}
+				else if (layout != null) f.SetValue(c, ParseValue(layout, ft));
+				else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+				else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+					&& ft.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+					f.SetValue(c, Activator.CreateInstance(ft));
 			}
 		}
 
