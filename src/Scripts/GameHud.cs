@@ -587,6 +587,10 @@ public class GameHud : MonoBehaviour
 				regionAnnouncementLabel.gameObject.SetActive(true);
 				regionAnnouncementLabel.text = stringToUse;
 
+				if (mRegionLabelSequence != null)
+				{
+					mRegionLabelSequence.Kill();
+				}
 				mRegionLabelSequence = DOTween.Sequence();
 				float fadeTime = 0.5f;
 				mRegionLabelSequence.Append(regionAnnouncementLabel.DOFade(1, fadeTime).SetEase(Ease.InQuad)); 

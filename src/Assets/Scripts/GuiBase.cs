@@ -15,7 +15,8 @@ public class GuiBase : MonoBehaviour, IGui
 	protected virtual void LocateObjects()
 	{
 		// Currently we have a single camera for all things UI
-		mCamera = GameObject.FindWithTag( "Main2dCamera" ).GetComponent<tk2dCamera>();
+		GameObject cameraObject = GameObject.FindWithTag( "Main2dCamera" );
+		mCamera = cameraObject != null ? cameraObject.GetComponent<tk2dCamera>() : null;
 		if ( mCamera == null )
 		{
 			Debug.LogError( "{0} -> tk2dCamera was not found in the scene, please create one with the tag 'Main2dCamera'", GetType().Name );

@@ -78,6 +78,7 @@ public class NotificationManager : PersistentSingleton<NotificationManager>
 
     private void TweenCompleteBackwards()
     {
+        mNotificationTween.Kill();
         Destroy(mCurNotification.gameObject);
 
         if(mNotificationQueue.Count > 0)

@@ -179,6 +179,7 @@ public class PopupManager : PersistentSingleton<PopupManager>
                         mDarknessOverlay.gameObject.SetActive(false);
                     }
 
+                    mActivePopup = null;
                     mPopupMode = PopupMode.None;
                 }
             }

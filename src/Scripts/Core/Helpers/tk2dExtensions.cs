@@ -258,6 +258,7 @@ public static class tk2dExtensions
         if (spriteDef == null)
         {
             Debug.LogError("GetSpriteSize could not find a tk2dSpriteDefinition named {0} in sprite collection {1}", spriteName, t.spriteCollectionName);
+            return Vector3.zero;
         }
         return spriteDef.GetBounds().size;
     }
@@ -271,6 +272,7 @@ public static class tk2dExtensions
         if (spriteDef == null)
         {
             Debug.LogError("GetSpriteSizeUntrimmed could not find a tk2dSpriteDefinition named {0} in sprite collection {1}", spriteName, t.spriteCollectionName);
+            return Vector3.zero;
         }
         return spriteDef.GetUntrimmedBounds().size;
     }

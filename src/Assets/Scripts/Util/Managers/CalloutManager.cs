@@ -79,14 +79,10 @@ public class CalloutManager : PersistentSingleton<CalloutManager>
 		
 		calloutData.isModal = false;
 		
-		// close any old tooltips
+		// close any old tooltips - one already open for the same thing is replaced by the new one
 		foreach (int openTooltipParentId in mTooltips.Keys)
 		{
-			// if the instance id of the thing that we want to close a tooltip for, is not what is already opened, close it - otherwise we'd try to close a tooltip for something we should keep
-			if (openTooltipParentId != parentInstanceId)
-			{
-				Destroy (mTooltips[openTooltipParentId].gameObject);
-			}
+			Destroy (mTooltips[openTooltipParentId].gameObject);
 		}
 		
 		mTooltips.Clear();
