@@ -2,7 +2,9 @@
 
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class GameSaveManager {
@@ -57,6 +59,7 @@ public class GameSaveManager {
 
 			if (VERBOSE_LOGGING) Debug.Log("File::: Opened fileStream");
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new SaveDataBinder();
 			try {
 				accountData = (DataAccount)formatter.Deserialize(fileStream);
 			}
@@ -99,7 +102,10 @@ public class GameSaveManager {
 
 	public static bool ExtractSaveDataFromBase64String (string base64String, ref DataAccount tempAccountData, ref GameSave tempGameSave, bool dataIsCompressed = false) {
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
+		binaryFormatter.Binder = new SaveDataBinder();
 		MemoryStream memoryStream = new MemoryStream();
+		// both parts are read before either is handed back, so a save that fails half way changes nothing
+		DataAccount loadedAccountData = null;
 
 		try {
 			// Decode from Base64 to a byte-array
@@ -120,7 +126,7 @@ public class GameSaveManager {
 
 		try {
 			if (memoryStream.Length > 0) {
-				tempAccountData = (DataAccount)binaryFormatter.Deserialize(memoryStream);
+				loadedAccountData = (DataAccount)binaryFormatter.Deserialize(memoryStream);
 			}
 			else {
 				Debug.LogWarning("Binary file empty.");
@@ -137,6 +143,7 @@ public class GameSaveManager {
 		try {
 			if (memoryStream.Length > 0) {
 				tempGameSave = binaryFormatter.Deserialize(memoryStream) as GameSave;
+				tempAccountData = loadedAccountData;
 			}
 			else {
 				Debug.LogWarning("Binary file empty.");
@@ -337,5 +344,35 @@ public class GameSaveManager {
 
 	public string GetCurrentGameSaveAsBase64Compressed () {
 		return GetBase64EncodedSaveData(true);
+	}
+
+	// Save data holds only the game's own serializable types and the plain .NET types they are made of: any other type
+	// that the data names is refused before it is made, and the save reads as damaged
+	private class SaveDataBinder : SerializationBinder {
+		public override Type BindToType (string assemblyName, string typeName) {
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type == null || !IsSaveDataType(type)) {
+				throw new SerializationException("Save data holds a type that no save has: " + typeName);
+			}
+			return type;
+		}
+
+		private static bool IsSaveDataType (Type type) {
+			if (type.IsArray) {
+				return IsSaveDataType(type.GetElementType());
+			}
+			if (type.IsGenericType) {
+				foreach (Type argument in type.GetGenericArguments()) {
+					if (!IsSaveDataType(argument)) {
+						return false;
+					}
+				}
+				type = type.GetGenericTypeDefinition();
+			}
+			if (type.Assembly == typeof(GameSave).Assembly) {
+				return type.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(type);
+			}
+			return type.IsPrimitive || type == typeof(string) || type == typeof(DateTime) || type == typeof(List<>);
+		}
 	}
 }

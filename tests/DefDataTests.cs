@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,17 +9,26 @@ namespace TapTapDig.Tests
 {
 	public class DefDataTests
 	{
-		// parse-defs as the host runs it, in a scratch project folder: the shipped defdata.xml in, def_data.bytes out
+		// parse-defs as the host runs it, in a scratch project folder: the shipped defdata.xml in, def_data.bytes out;
+		// on a device whose locale writes decimals with a comma, with an empty cell and a cell that names its column
 		[Fact]
 		public void ParseShippedDefDataFillsTheLists()
 		{
 			string assets = Application.dataPath;
 			string cwd = Directory.GetCurrentDirectory();
+			CultureInfo culture = CultureInfo.CurrentCulture;
 			string project = Path.Combine(Path.GetTempPath(), "taptapdig-defs-" + Environment.ProcessId);
 			string defs = Path.Combine(project, "Assets", "Game", "Defs", "DefData");
 			Directory.CreateDirectory(defs);
 			Directory.CreateDirectory(Path.Combine(project, "Assets", "Resources", "Defs"));
-			File.Copy(Path.Combine(assets, "Game", "Defs", "DefData", "defdata.xml"), Path.Combine(defs, "defdata.xml"), true);
+			string xml = File.ReadAllText(Path.Combine(assets, "Game", "Defs", "DefData", "defdata.xml"));
+			const string DIGGER_1 = "<Cell><Data ss:Type=\"Number\">5</Data></Cell><Cell><Data ss:Type=\"Number\">50</Data></Cell><Cell><Data ss:Type=\"Number\">1.05</Data></Cell><Cell>";
+			Assert.Contains(DIGGER_1, xml);
+			xml = xml.Replace(DIGGER_1, "<Cell/><Cell><Data ss:Type=\"Number\">50</Data></Cell><Cell ss:Index=\"5\">");
+			const string BUILDING_0 = "<Data ss:Type=\"Number\">28</Data></Cell><Cell><Data ss:Type=\"String\">10,10,10</Data></Cell><Cell><Data ss:Type=\"String\">10,20,40</Data></Cell><Cell><Data ss:Type=\"String\">5,10,20</Data></Cell><Cell><Data ss:Type=\"String\">1,2,4<";
+			Assert.Contains(BUILDING_0, xml);
+			xml = xml.Replace(BUILDING_0, BUILDING_0.Replace(">10,10,10<", ">2.5,10,10<").Replace(">1,2,4<", ">0.5,2,4<"));
+			File.WriteAllText(Path.Combine(defs, "defdata.xml"), xml);
 			File.Delete(Path.Combine(defs, "defdata_md5.txt"));
 			GameObject go = new GameObject("DefDataManager");
 			go.SetActive(false);
@@ -27,10 +37,13 @@ namespace TapTapDig.Tests
 			{
 				Directory.SetCurrentDirectory(project);
 				Application.SetDataPath(Path.Combine(project, "Assets"));
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 				manager.ParseXmlDefData(false);
+				manager.CacheDefValues();
 			}
 			finally
 			{
+				CultureInfo.CurrentCulture = culture;
 				Directory.SetCurrentDirectory(cwd);
 				Application.SetDataPath(assets);
 				UnityEngine.Object.Destroy(go);
@@ -42,6 +55,13 @@ namespace TapTapDig.Tests
 			Assert.Equal(10, manager.GetDiggerDefs().Count);
 			Assert.Equal(2, manager.GetPlanetDefs().Count);
 			Assert.Equal(50.0, manager.GetDiggerDefs()[1].baseCost);
+			Assert.Equal(0.0, manager.GetDiggerDefs()[1].baseDps);
+			Assert.Equal(0.0, manager.GetDiggerDefs()[1].dpsMultiplier);
+			Assert.Equal(1.07, manager.GetDiggerDefs()[1].costMultiplier, 5);
+			Assert.Equal(1.05, manager.GetDiggerDefs()[2].dpsMultiplier, 5);
+			Assert.Equal(0.5f, manager.GetBuildingDef(0).HoursForLevel(1));
+			Assert.Equal(2.5, manager.GetBuildingDef(0).EffectForLevel(1));
+			Assert.Equal(2f, manager.GetBuildingDef(0).HoursForLevel(2));
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using TapTapDig.Host;
 using UnityEngine;
@@ -32,6 +33,23 @@ namespace TapTapDig.Tests
 			GameSave save = null;
 			Assert.True(GameSaveManager.ExtractSaveDataFromBase64String(base64, ref account, ref save));
 			return save;
+		}
+
+		static string SaveString(params object[] parts)
+		{
+			MemoryStream stream = new MemoryStream();
+			foreach (object part in parts) new BinaryFormatter().Serialize(stream, part);
+			return Convert.ToBase64String(stream.ToArray());
+		}
+
+		// an object of a type that no save holds, which notes when it has been made
+		[Serializable]
+		class NotPartOfASave
+		{
+			public static bool made;
+
+			[OnDeserialized]
+			void Made(StreamingContext context) { made = true; }
 		}
 
 		[Fact]
@@ -87,10 +105,7 @@ namespace TapTapDig.Tests
 			save.lunarUpgradeData = null;
 			save.moonstoneDropData = null;
 			int numStats = Enum.GetValues(typeof(GameStatType)).Length;
-			MemoryStream stream = new MemoryStream();
-			new BinaryFormatter().Serialize(stream, account);
-			new BinaryFormatter().Serialize(stream, save);
-			PlayerPrefs.SetString(NORMAL, Convert.ToBase64String(stream.ToArray()));
+			PlayerPrefs.SetString(NORMAL, SaveString(account, save));
 			PlayerPrefs.Save();
 
 			string log = Game.Printed(() => Game.Start(keepSave: true));
@@ -106,6 +121,54 @@ namespace TapTapDig.Tests
 			Assert.Equal(numStats, save.statsData.Data.Count);
 			Assert.NotNull(save.moonstoneDropData);
 			Assert.NotNull(save.lunarUpgradeData);
+		}
+
+		// version 1 had 16 ad rewards, all earned with 272 ads; the ads watched beyond those count toward the ones added since
+		[Fact]
+		public void AVersion1SaveWithManyAdsWatchedIsUpdatedToVersion9AndLoads()
+		{
+			Game.Start();
+			Commands.Quit();
+			DataAccount account;
+			GameSave save = LoadSave(PlayerPrefs.GetString(NORMAL), out account);
+			account.saveFileVersion = 1;
+			save.adRewardData.RemoveRange(28, 5);
+			for (int i = 26; i >= 4; i -= 2) save.adRewardData.RemoveAt(i);
+			int firstNewStat = (int)GameStatType.MILESTONE_PERCENT_TO_LAST_SHOWN;
+			save.statsData.Data.RemoveRange(firstNewStat, save.statsData.Data.Count - firstNewStat);
+			save.statsData.Data[(int)GameStatType.ADS_WATCHED] = 1000;
+			save.achievementData.RemoveRange(save.achievementData.Count - 2, 2);
+			save.planetData.RemoveAt(1);
+			PlayerPrefs.SetString(NORMAL, SaveString(account, save));
+			PlayerPrefs.Save();
+
+			Game.Start(keepSave: true);
+
+			Assert.Equal(0, EngineLoop.exceptionCount);
+			Assert.Equal(9, Game.Data.gameSaveVersion);
+			for (int i = 0; i < 28; i++) Assert.True(Game.Data.GetAdRewardData(i).availableToClaim);
+			Assert.True(Game.Data.GetAdRewardData(28).unlocked);
+			Assert.False(Game.Data.GetAdRewardData(29).unlocked);
+		}
+
+		// a save string is read whole or not at all, and only the game's own save types are made from it
+		[Fact]
+		public void ASaveThatFailsHalfWayOrHoldsAnotherTypeChangesNothing()
+		{
+			Game.Start();
+			byte[] saved = Convert.FromBase64String(PlayerPrefs.GetString(NORMAL));
+			Game.Data.musicVolume = 0.25f;
+
+			Game.Data.SetPendingBase64SaveDataToImport(Convert.ToBase64String(saved, 0, saved.Length / 2));
+			Assert.False(Game.Data.CheckAndLoadPendingBase64SaveData());
+			Assert.Equal(0.25f, Game.Data.musicVolume);
+
+			DataAccount account = null;
+			GameSave save = null;
+			NotPartOfASave.made = false;
+			Assert.False(GameSaveManager.ExtractSaveDataFromBase64String(SaveString(new NotPartOfASave(), new NotPartOfASave()), ref account, ref save));
+			Assert.False(NotPartOfASave.made);
+			Assert.Null(account);
 		}
 	}
 }

@@ -93,6 +93,7 @@ public class BossManager : MonoBehaviour
             Session.Log("Player lost to boss {0} ({1}), boss will be restarted", mActiveBossDef.defId, mActiveBossDef.name);
 
             // Player lost - restart the boss
+            mActiveBossData.isActive = false;
             if (mActiveBossData.numTimesCompleted == 0)
             {
                 if (Constants.LOG_ANALYTICS)
@@ -246,10 +247,6 @@ public class BossManager : MonoBehaviour
                 if(bossData.numTimesCompleted < fewestBossCompletions)
                 {
                     startingBossDef = bossDef;
-                    break;
-                }
-                else
-                {
                     fewestBossCompletions = bossData.numTimesCompleted;
                 }
             }

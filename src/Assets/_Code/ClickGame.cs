@@ -237,8 +237,8 @@ public class ClickGame : Singleton<ClickGame>
 		mAutoClickAreaBounds = new Rect(
 			boundsLeftX,
 			boundsBottomY,
-			boundsRightX,
-			boundsTopY
+			boundsRightX - boundsLeftX,
+			boundsTopY - boundsBottomY
 		);
 		
 		mTouchAreaBounds = new Rect(

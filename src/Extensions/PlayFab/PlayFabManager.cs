@@ -210,11 +210,11 @@ public class PlayFabManager : PersistentSingleton<PlayFabManager> {
                 switch(error.Error) {
                     case PlayFabErrorCode.InvalidSessionTicket:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
 
                     case PlayFabErrorCode.NotAuthenticated:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
                     default: {
                         if(OnRetrievedCloudDataInfoOnly != null) {
                             OnRetrievedCloudDataInfoOnly(CloudDataRetrievedStatus.Fail);
@@ -315,11 +315,11 @@ public class PlayFabManager : PersistentSingleton<PlayFabManager> {
                 switch(error.Error) {
                     case PlayFabErrorCode.InvalidSessionTicket:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
 
                     case PlayFabErrorCode.NotAuthenticated:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
                     default: {
                         if(OnDataLoadedFromCloud != null) {
                             OnDataLoadedFromCloud();
@@ -435,11 +435,11 @@ public class PlayFabManager : PersistentSingleton<PlayFabManager> {
                 switch(error.Error) {
                     case PlayFabErrorCode.InvalidSessionTicket:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
 
                     case PlayFabErrorCode.NotAuthenticated:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
                     default: {
                         if(OnDataSavedToCloud != null) {
                             OnDataSavedToCloud(false, null);
@@ -481,11 +481,11 @@ public class PlayFabManager : PersistentSingleton<PlayFabManager> {
                 switch(error.Error) {
                     case PlayFabErrorCode.InvalidSessionTicket:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
 
                     case PlayFabErrorCode.NotAuthenticated:
                         ReLoginAndSyncWithPlayFab();
-                        break;
+                        goto default;
                     default: {
                         if(OnDataSavedToCloud != null) {
                             OnDataSavedToCloud(false, null);

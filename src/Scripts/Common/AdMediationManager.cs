@@ -113,6 +113,8 @@ public class AdMediationManagerMobile : IAdMediationManager
 
 	public void PlayIncentivizedVideo(RewardedAdType adType)
 	{
+		mGiveReward = false;
+
 		switch (adType)
 		{
 			case RewardedAdType.UnityAds:

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml.Linq;
 using System.IO.Compression;
@@ -55,6 +56,7 @@ public class DefDataManager : PersistentSingleton< DefDataManager >
 		if ( !LoadFromFile() )
 		{
 			Debug.LogError( "DefData file {0} not found", fileNameAndPath );
+			return;
 		}
 		
 		FinalInit();
@@ -78,6 +80,7 @@ public class DefDataManager : PersistentSingleton< DefDataManager >
 		if ( textAsset == null)
 		{
 			Debug.LogError("DefDataManager could not load def data from file {0}", BINARY_FILE_NAME);
+			return false;
 		}
 	
 		Stream stream = new MemoryStream(textAsset.bytes);
@@ -610,7 +613,17 @@ public class DefDataManager : PersistentSingleton< DefDataManager >
 				int colNum = 0;
 				foreach ( XElement cellElt in tableElt.Elements( docNamespace + "Cell" ) )
 				{
+					// a cell after left out cells names its column (from 1); an empty cell has no data and sets nothing
+					XAttribute indexAttr = cellElt.Attribute( docNamespace + "Index" );
+					if ( indexAttr != null )
+						colNum = int.Parse( indexAttr.Value, CultureInfo.InvariantCulture ) - 1;
+
 					XElement dataElt = cellElt.Element( docNamespace + "Data" );
+					if ( dataElt == null )
+					{
+						colNum++;
+						continue;
+					}
 					string cellType = dataElt.Attribute( docNamespace + "Type" ).Value;
 										
 					// row 0 is property names
@@ -660,19 +673,19 @@ public class DefDataManager : PersistentSingleton< DefDataManager >
 			case "String":
 				return value;
 			case "Number":
-				if ( double.Parse( value ) > float.MaxValue )
-					return double.Parse( value );
+				if ( double.Parse( value, CultureInfo.InvariantCulture ) > float.MaxValue )
+					return double.Parse( value, CultureInfo.InvariantCulture );
 				
 				if ( value.Contains( "." ) )
-					return float.Parse( value );
+					return float.Parse( value, CultureInfo.InvariantCulture );
 				
-				if ( double.Parse( value ) > int.MaxValue )
+				if ( double.Parse( value, CultureInfo.InvariantCulture ) > int.MaxValue )
 				{
 					// default to double if we hitting int.MaxValue
-					return double.Parse( value );
+					return double.Parse( value, CultureInfo.InvariantCulture );
 				}
 			
-				return int.Parse( value );
+				return int.Parse( value, CultureInfo.InvariantCulture );
 			case "Boolean":
 				return int.Parse( value ) == 1;
 			default:

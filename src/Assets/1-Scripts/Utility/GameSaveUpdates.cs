@@ -113,7 +113,7 @@ public static class GameSaveUpdates {
             int numAdsToApplyToRewards = numAdsWatched - prevAdsRequired;
             Session.Log("Player has watched {0} ads, only required 272 to earn all ad rewards before this update, applying {1} ads towards new ad rewards", numAdsWatched, numAdsToApplyToRewards);
             List<DefAdReward> adRewardDefs = Singleton<DefDataManager>.Instance.GetAdRewardDefs();
-            for (int i = 0; i < adRewardDefs.Count; i++) {
+            for (int i = 0; i < finalNumAdRewards; i++) {
                 DefAdReward adRewardDef = adRewardDefs[i];
                 DataAdReward adRewardData = gameSave.adRewardData[i];
                 if (adRewardData.unlocked && !adRewardData.availableToClaim) {
@@ -134,9 +134,9 @@ public static class GameSaveUpdates {
                     numAdsToApplyToRewards -= addedToRewardProgress;
 
                     // If we earned this reward and weren't already at the last ad reward in the list (they can't unlock the next one)
-                    if(adRewardData.availableToClaim && i < adRewardDefs.Count - 1) {
+                    if(adRewardData.availableToClaim && i < finalNumAdRewards - 1) {
                         // Find the next locked ad reward and unlock it
-                        for(int j = 0; j < adRewardDefs.Count; j++) {
+                        for(int j = 0; j < finalNumAdRewards; j++) {
                             DataAdReward avoidUnlockedAdRewardData = Singleton<PlayerDataManager>.Instance.GetAdRewardData(j);
                             if(!avoidUnlockedAdRewardData.unlocked && !avoidUnlockedAdRewardData.availableToClaim) {
                                 avoidUnlockedAdRewardData.unlocked = true;

@@ -75,7 +75,7 @@ public class PopupAwayCoinsDoubleWithAd : PopupBase
 
     private void FinishedWatchingVideoCB(bool giveReward)
     {
-        ProcessCoins(Singleton<PlayerDataManager>.Instance.pendingAwayCoins * 2);
+        ProcessCoins(Singleton<PlayerDataManager>.Instance.pendingAwayCoins * (giveReward ? 2 : 1));
     }
 
     private void ProcessCoins(double coinsToAward)

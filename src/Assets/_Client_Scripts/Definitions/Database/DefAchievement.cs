@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Linq;
 
@@ -46,12 +47,12 @@ public class DefAchievement : DefBase {
 		for (int i = 0; i < stringValues.Length; i++) {
 			string val = stringValues[i];
 
-			if (double.Parse(val) > float.MaxValue) {
-                doubleVal = double.Parse(val);
+			if (double.Parse(val, CultureInfo.InvariantCulture) > float.MaxValue) {
+                doubleVal = double.Parse(val, CultureInfo.InvariantCulture);
 			} else if (val.Contains(".")) {
-                doubleVal = float.Parse(val);
-			} else if (double.Parse(val) > int.MaxValue) {
-                doubleVal = double.Parse(val);
+                doubleVal = float.Parse(val, CultureInfo.InvariantCulture);
+			} else if (double.Parse(val, CultureInfo.InvariantCulture) > int.MaxValue) {
+                doubleVal = double.Parse(val, CultureInfo.InvariantCulture);
 			} else {
                 doubleVal = int.Parse(val);
 			}
@@ -71,12 +72,12 @@ public class DefAchievement : DefBase {
 		for (int i = 0; i < stringValues.Length; i++) {
 			string val = stringValues[i];
 
-			if (double.Parse(val) > float.MaxValue) {
-                doubleVal = double.Parse(val);
+			if (double.Parse(val, CultureInfo.InvariantCulture) > float.MaxValue) {
+                doubleVal = double.Parse(val, CultureInfo.InvariantCulture);
 			} else if (val.Contains(".")) {
-                doubleVal = float.Parse(val);
-			} else if (double.Parse(val) > int.MaxValue) {
-                doubleVal = double.Parse(val);
+                doubleVal = float.Parse(val, CultureInfo.InvariantCulture);
+			} else if (double.Parse(val, CultureInfo.InvariantCulture) > int.MaxValue) {
+                doubleVal = double.Parse(val, CultureInfo.InvariantCulture);
 			} else {
                 doubleVal = int.Parse(val);
 			}

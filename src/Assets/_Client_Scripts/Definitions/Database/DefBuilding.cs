@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Linq;
 
@@ -81,12 +82,12 @@ public class DefBuilding : DefBase {
 		for (int i = 0; i < stringValues.Length; i++) {
 			string val = stringValues[i];
 
-			if (double.Parse(val) > float.MaxValue) {
-                doubleVal = double.Parse(val);
+			if (double.Parse(val, CultureInfo.InvariantCulture) > float.MaxValue) {
+                doubleVal = double.Parse(val, CultureInfo.InvariantCulture);
 			} else if (val.Contains(".")) {
-                doubleVal = float.Parse(val);
-			} else if (double.Parse(val) > int.MaxValue) {
-                doubleVal = double.Parse(val);
+                doubleVal = float.Parse(val, CultureInfo.InvariantCulture);
+			} else if (double.Parse(val, CultureInfo.InvariantCulture) > int.MaxValue) {
+                doubleVal = double.Parse(val, CultureInfo.InvariantCulture);
 			} else {
                 doubleVal = int.Parse(val);
 			}
@@ -140,7 +141,7 @@ public class DefBuilding : DefBase {
 		for (int i = 0; i < stringValues.Length; i++) {
 			string val = stringValues[i];
 
-            floatVal = float.Parse(val);
+            floatVal = float.Parse(val, CultureInfo.InvariantCulture);
 
 			mHourValues.Add(floatVal);
 		}

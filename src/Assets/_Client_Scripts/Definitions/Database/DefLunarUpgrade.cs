@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 
@@ -21,7 +22,7 @@ public class DefLunarUpgrade : DefBase {
 		string[] stringValues = Regex.Replace(rewardValues, "[^\\d\\$,\\$.]"," ").Split(',');
 
 		for (int i = 0; i < stringValues.Length; i++) {
-			mRewardValues.Add(double.Parse(stringValues[i]));
+			mRewardValues.Add(double.Parse(stringValues[i], CultureInfo.InvariantCulture));
 		}
 
 		mMoonstoneCostValues = new List<int>();
