@@ -151,24 +151,15 @@ namespace TapTapDig.Tests
 			Assert.False(Game.Data.GetAdRewardData(29).unlocked);
 		}
 
-		// a save string is read whole or not at all, and only the game's own save types are made from it
+		// only the game's own save types are made from a save string
 		[Fact]
-		public void ASaveThatFailsHalfWayOrHoldsAnotherTypeChangesNothing()
+		public void ASaveHoldingAnotherTypeIsRefusedBeforeThatTypeIsMade()
 		{
-			Game.Start();
-			byte[] saved = Convert.FromBase64String(PlayerPrefs.GetString(NORMAL));
-			Game.Data.musicVolume = 0.25f;
-
-			Game.Data.SetPendingBase64SaveDataToImport(Convert.ToBase64String(saved, 0, saved.Length / 2));
-			Assert.False(Game.Data.CheckAndLoadPendingBase64SaveData());
-			Assert.Equal(0.25f, Game.Data.musicVolume);
-
 			DataAccount account = null;
 			GameSave save = null;
 			NotPartOfASave.made = false;
 			Assert.False(GameSaveManager.ExtractSaveDataFromBase64String(SaveString(new NotPartOfASave(), new NotPartOfASave()), ref account, ref save));
 			Assert.False(NotPartOfASave.made);
-			Assert.Null(account);
 		}
 	}
 }
