@@ -40,12 +40,12 @@ public class DiamondBoostListItem : BaseListItem
 	{
 		SoundEffect.Play("button_click");
 
-		if (mDiamondBoostDef.defId == 2 && Singleton<PlayerDataManager>.Instance.activePlanetData.currentlyComplete)
+		if (mDiamondBoostDef.defId == DefDiamondBoost.DIAMOND_BOOST_DEF_ID_DESTROY_CURRENT_LAYER && Singleton<PlayerDataManager>.Instance.activePlanetData.currentlyComplete)
 		{
 			DialogDataMessageOneButton data = new DialogDataMessageOneButton(mDiamondBoostDef.cannotUseMessage, UiTransitionType.Grow);
 			Singleton<ModalDialogManager>.Instance.ShowDialog<DialogMessageOneButton>("Destroy layer diamond boost - planet complete", data);
 		}
-		else if (mDiamondBoostDef.defId == 3 && Singleton<ClickGame>.Instance.gameHud.heroSkillManager.numSkillsInCooldown <= 0)
+		else if (mDiamondBoostDef.defId == DefDiamondBoost.DIAMOND_BOOST_DEF_ID_RESET_COOLDOWNS && Singleton<ClickGame>.Instance.gameHud.heroSkillManager.numSkillsInCooldown <= 0)
 		{
 			DialogDataMessageOneButton data = new DialogDataMessageOneButton(mDiamondBoostDef.cannotUseMessage, UiTransitionType.Grow);
 			Singleton<ModalDialogManager>.Instance.ShowDialog<DialogMessageOneButton>("Reset cooldowns diamond boost - no skills in cooldown", data);
@@ -68,20 +68,20 @@ public class DiamondBoostListItem : BaseListItem
 	{
 		switch (mDiamondBoostDef.defId)
 		{
-			case 0:
+			case DefDiamondBoost.DIAMOND_BOOST_DEF_ID_INSTANT_BIG_BANG:
 				Singleton<ClickGame>.Instance.CreateItemDrops(ItemDropType.ACTIVE_FOSSIL, mRewardAmount);
 				break;
 				
-			case 1:
+			case DefDiamondBoost.DIAMOND_BOOST_DEF_ID_INSTANT_COINS:
 				SoundEffect.Play("coin_reward");
 				Singleton<ClickGame>.Instance.CreateItemDrops(ItemDropType.COIN, mRewardAmount, Constants.MAX_COIN_ITEM_DROPS_FOR_DIAMOND_BOOST_AND_AWAY_COINS);
 				break;
 
-			case 2:
+			case DefDiamondBoost.DIAMOND_BOOST_DEF_ID_DESTROY_CURRENT_LAYER:
 				Singleton<ClickGame>.Instance.InstantKillLayer();
 				break;
 
-			case 3:
+			case DefDiamondBoost.DIAMOND_BOOST_DEF_ID_RESET_COOLDOWNS:
 				HeroSkill.TriggerReduceSkillCooldowns(86400d);
 				break;
 				

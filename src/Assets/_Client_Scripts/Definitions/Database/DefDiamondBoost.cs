@@ -31,12 +31,12 @@ public class DefDiamondBoost : DefBase {
 	public double rewardAmount {
 		get {
             switch (defId) {
-                case 0: return Math.Max(MIN_FOSSILS_FOR_INSTANT_BIG_BANG, PlayerDataManager.Instance.ReadStat(GameStatType.MAX_PENDING_FOSSILS));
-                case 1:
+                case DIAMOND_BOOST_DEF_ID_INSTANT_BIG_BANG: return Math.Max(MIN_FOSSILS_FOR_INSTANT_BIG_BANG, PlayerDataManager.Instance.ReadStat(GameStatType.MAX_PENDING_FOSSILS));
+                case DIAMOND_BOOST_DEF_ID_INSTANT_COINS:
                     DirtLayerLogic curLayerLogic = Singleton<ClickGame>.Instance.dirtLayerLogic;
                     return Math.Round(INSTANT_COINS_MONEY_MULTIPLIER * curLayerLogic.moneyRawValueNoObsidianOrFinalLayerInAreaMultipliers);
-                case 2: return 0;
-                case 3: return 0;
+                case DIAMOND_BOOST_DEF_ID_DESTROY_CURRENT_LAYER: return 0;
+                case DIAMOND_BOOST_DEF_ID_RESET_COOLDOWNS: return 0;
 				default: Debug.LogError("DefDiamondBoost.rewardAmount - no case to handle reward amount calculation for {0} -> {1}", defId, name); return 0;
             }
 		}
@@ -45,10 +45,10 @@ public class DefDiamondBoost : DefBase {
 	public bool showInList {
 		get {	
 			switch (defId) {
-                case 0: return true;
-                case 1: return false;
-				case 2: return true;
-				case 3: return true;
+                case DIAMOND_BOOST_DEF_ID_INSTANT_BIG_BANG: return true;
+                case DIAMOND_BOOST_DEF_ID_INSTANT_COINS: return false;
+				case DIAMOND_BOOST_DEF_ID_DESTROY_CURRENT_LAYER: return true;
+				case DIAMOND_BOOST_DEF_ID_RESET_COOLDOWNS: return true;
 				default: Debug.LogError("DefDiamondBoost.showInList - no case to handle {0} -> {1}", defId, name); return false;
 			}
 		}
