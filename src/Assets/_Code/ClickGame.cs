@@ -61,7 +61,7 @@ public class ClickGame : Singleton<ClickGame>
 	
 	public const int BUY_QUANTITY_NORMAL = 1;
 	public const int BUY_QUANTITY_MAX = -1;
-	private List<int> mBuyQuantityTypes = new List<int> { 1, 10, 25, 100, -1 };
+	private List<int> mBuyQuantityTypes = new List<int> { BUY_QUANTITY_NORMAL, 10, 25, 100, BUY_QUANTITY_MAX };
 	private static int s_BuyQuantityTypeIndex = 0;
 	
 	private int mNextDirtLayerIndex;
@@ -100,7 +100,7 @@ public class ClickGame : Singleton<ClickGame>
 	
 	private const int BASE_NUM_ALLOWED_SLEEP_CLICKS = 2;
 	private const float SLEEP_CLICKS_REFILL_TIMER_DURATION = 5f;
-	private int mSleepClicksRemaining = 2;
+	private int mSleepClicksRemaining = BASE_NUM_ALLOWED_SLEEP_CLICKS;
 	private float mCurSleepClickResetTimerS = 0;
 	
 	private const float SECONDS_BETWEEN_AUTO_GAME_SAVES = 120f;
@@ -870,7 +870,7 @@ public class ClickGame : Singleton<ClickGame>
 				{
 					allowLogic = true;
 				}
-				else if( mCurPlanetData.curLayerId >= MAX_FOSSIL_DROPS && Singleton<PlayerDataManager>.Instance.ReadStat( GameStatType.NUM_TIMES_PRESTIGED ) < 0.01 )
+				else if( mCurPlanetData.curLayerId >= 10 && Singleton<PlayerDataManager>.Instance.ReadStat( GameStatType.NUM_TIMES_PRESTIGED ) < 0.01 )
 				{
 					allowLogic = true;
 				}
@@ -989,7 +989,7 @@ public class ClickGame : Singleton<ClickGame>
 		
 		if( mPlayerDataManager.pendingAwayCoins < 0.1 )
 		{
-			if( elapsedSeconds < SECONDS_BETWEEN_AUTO_GAME_SAVES )
+			if( elapsedSeconds < MIN_SECONDS_FOR_COIN_BONUS_WHILE_AWAY )
 			{
 				return;
 			}
@@ -1035,7 +1035,7 @@ public class ClickGame : Singleton<ClickGame>
 	
 	public double CalculateCoinsEarnedFromTimePeriodWithMinDpsForBossRewards( double seconds )
 	{
-		double mpt = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
+		double hpPerLayer = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
 		
 		double moneyPerLayer = dirtLayerLogic.moneyRawValueNoObsidianOrFinalLayerInAreaMultipliers;
 		
@@ -1045,7 +1045,7 @@ public class ClickGame : Singleton<ClickGame>
 			dps = 5;
 		}
 		
-		double timePerLayer = ( mpt / dps ) + 0.8f;
+		double timePerLayer = ( hpPerLayer / dps ) + 0.8f;
 		
 		double numLayers = seconds / timePerLayer;
 		
@@ -1057,13 +1057,13 @@ public class ClickGame : Singleton<ClickGame>
 	
 	public double CalculateCoinsEarnedFromTimePeriod( double seconds )
 	{
-		double mpt = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
+		double hpPerLayer = dirtLayerLogic.maxHpRawValueNoObsidianOrFinalLayerInAreaMultipliers;
 
 		double moneyPerLayer = dirtLayerLogic.moneyRawValueNoObsidianOrFinalLayerInAreaMultipliers;
 		
 		double dps = mPlayer.dps;
 		
-		double timePerLayer = ( mpt / dps ) + 0.8f;
+		double timePerLayer = ( hpPerLayer / dps ) + 0.8f;
 		
 		double numLayers = seconds / timePerLayer;
 		
