@@ -488,15 +488,15 @@ public class PopupSettings : PopupBase
 		try
 		{
 			byte[] compressed = System.Convert.FromBase64String(clipboardString);
-			byte[] decrypted = CLZF2.Decompress(compressed);
-			byte[] uncompressed = EncryptDecrypt(decrypted, 143);
-			string restoredBase64 = System.Convert.ToBase64String(uncompressed);
+			byte[] decompressed = CLZF2.Decompress(compressed);
+			byte[] decrypted = EncryptDecrypt(decompressed, 143);
+			string restoredBase64 = System.Convert.ToBase64String(decrypted);
 
 			DataAccount dataAccount = new DataAccount();
 			GameSave gameSave = new GameSave();
 			if (GameSaveManager.ExtractSaveDataFromBase64String(restoredBase64, ref dataAccount, ref gameSave, false))
 			{
-				if (dataAccount.saveFileVersion > 9)
+				if (dataAccount.saveFileVersion > GameSaveManager.GAME_SAVE_FILE_VERSION)
 				{
 					DialogDataMessageOneButton versionMismatchDialogData = new DialogDataMessageOneButton(L.Get("ImportExportDialogVersionMismatch"), UiTransitionType.Grow);
 					ModalDialogManager.Instance.ShowDialog<DialogMessageOneButton>("Import save file - import data newer than game version", versionMismatchDialogData);
