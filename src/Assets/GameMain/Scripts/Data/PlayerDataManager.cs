@@ -362,8 +362,7 @@ public class PlayerDataManager : PersistentSingleton<PlayerDataManager>
 
     public bool FlagIsSet(FlagType flagType)
     {
-        var result = mActiveGameSave.flags[(int) flagType];
-        return result;
+        return mActiveGameSave.flags[(int) flagType];
     }
 
     public void SetFlag(FlagType flagType)
@@ -733,9 +732,9 @@ public class PlayerDataManager : PersistentSingleton<PlayerDataManager>
             SetFlag(FlagType.SHOW_BOSSES);
         }
 
-        GameCenterManagerBase.manager.ReportScoreForCategory((int)ReadStat(GameStatType.NUM_TIMES_PRESTIGED), GameCenterLeaderboardType.GetLeaderboardTypeName("numtimesbigbang"));
-        GameCenterManagerBase.manager.ReportScoreForCategory((int)ReadStat(GameStatType.NORMAL_GROUND_LAYERS_DESTROYED), GameCenterLeaderboardType.GetLeaderboardTypeName("numdirtlayersdestroyed"));
-        GameCenterManagerBase.manager.ReportScoreForCategory((int)ReadStat(GameStatType.TAPS), GameCenterLeaderboardType.GetLeaderboardTypeName("numtaps"));
+        GameCenterManagerBase.manager.ReportScoreForCategory((int)ReadStat(GameStatType.NUM_TIMES_PRESTIGED), GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.NUM_TIMES_PRESTIGED));
+        GameCenterManagerBase.manager.ReportScoreForCategory((int)ReadStat(GameStatType.NORMAL_GROUND_LAYERS_DESTROYED), GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.NUM_DIRT_LAYERS_DESTROYED));
+        GameCenterManagerBase.manager.ReportScoreForCategory((int)ReadStat(GameStatType.TAPS), GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.NUM_TAPS));
 
         Singleton<ClickGame>.Instance.player.InitializeCharacter();
     }
@@ -1112,8 +1111,7 @@ public class PlayerDataManager : PersistentSingleton<PlayerDataManager>
         get
         {
             var elapsedTime = DateTime.UtcNow - mActiveGameSave.timeGameClosed;
-            var elapsedTimeS = (float)elapsedTime.TotalSeconds;
-            return elapsedTimeS;
+            return (float)elapsedTime.TotalSeconds;
         }
     }
 
