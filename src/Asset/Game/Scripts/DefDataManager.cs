@@ -606,12 +606,12 @@ public class DefDataManager : PersistentSingleton< DefDataManager >
 			Dictionary< int, string > propertyNames = new Dictionary< int, string >();
 			
 			int rowNum = 0;
-			foreach ( XElement tableElt in worksheetElt.Element( docNamespace + "Table" ).Elements( docNamespace + "Row" ) )
+			foreach ( XElement rowElt in worksheetElt.Element( docNamespace + "Table" ).Elements( docNamespace + "Row" ) )
 			{
 				IDefinition def = Activator.CreateInstance( Type.GetType( defClassName, true ) ) as IDefinition;
 				
 				int colNum = 0;
-				foreach ( XElement cellElt in tableElt.Elements( docNamespace + "Cell" ) )
+				foreach ( XElement cellElt in rowElt.Elements( docNamespace + "Cell" ) )
 				{
 					// a cell after left out cells names its column (from 1); an empty cell has no data and sets nothing
 					XAttribute indexAttr = cellElt.Attribute( docNamespace + "Index" );

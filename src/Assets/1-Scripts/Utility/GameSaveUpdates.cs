@@ -137,10 +137,10 @@ public static class GameSaveUpdates {
                     if(adRewardData.availableToClaim && i < finalNumAdRewards - 1) {
                         // Find the next locked ad reward and unlock it
                         for(int j = 0; j < finalNumAdRewards; j++) {
-                            DataAdReward avoidUnlockedAdRewardData = Singleton<PlayerDataManager>.Instance.GetAdRewardData(j);
-                            if(!avoidUnlockedAdRewardData.unlocked && !avoidUnlockedAdRewardData.availableToClaim) {
-                                avoidUnlockedAdRewardData.unlocked = true;
-                                Session.Log("Player earned ad reward {0}, unlocking ad reward {1}", adRewardDef.defId, avoidUnlockedAdRewardData.adRewardDef.defId);
+                            DataAdReward nextAdRewardData = Singleton<PlayerDataManager>.Instance.GetAdRewardData(j);
+                            if(!nextAdRewardData.unlocked && !nextAdRewardData.availableToClaim) {
+                                nextAdRewardData.unlocked = true;
+                                Session.Log("Player earned ad reward {0}, unlocking ad reward {1}", adRewardDef.defId, nextAdRewardData.adRewardDef.defId);
                                 break;
                             }
                         }

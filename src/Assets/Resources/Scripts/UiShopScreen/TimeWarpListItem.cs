@@ -48,11 +48,11 @@ public class TimeWarpListItem : BaseListItem
 		
 		nameLabel.text = mCashStoreItemDef.name;
 		
-		double hoursPER_PRICE_UNIT = mCashStoreItemDef.quantity;
+		double hours = mCashStoreItemDef.quantity;
 
-		double secondsPER_PRICE_UNIT = hoursPER_PRICE_UNIT * 60d * 60d;
+		double seconds = hours * 60d * 60d;
 
-		mCoinsToReward = ClickGame.Instance.CalculateCoinsEarnedFromTimePeriod( secondsPER_PRICE_UNIT );
+		mCoinsToReward = ClickGame.Instance.CalculateCoinsEarnedFromTimePeriod( seconds );
 		
 		CalculateSavingsPercent();
 
