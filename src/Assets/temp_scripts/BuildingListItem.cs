@@ -356,7 +356,7 @@ public class BuildingListItem : BaseListItem {
     
     private int diamondSkipCost {
         get {
-            float floatDiamondSkipCost = Mathf.Lerp(1.0f, (float)mMaxSkipCostDiamonds, (float)mBuildingData.buildTimeRemainingS / mTotalUpgradeTimeS);
+            float floatDiamondSkipCost = Mathf.Lerp(1.0f, (float)mMaxSkipCostDiamonds, mBuildingData.buildTimeRemainingS / mTotalUpgradeTimeS);
             floatDiamondSkipCost = Mathf.Round(floatDiamondSkipCost);
             return (int)floatDiamondSkipCost;
         }
