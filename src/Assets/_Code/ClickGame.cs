@@ -870,7 +870,7 @@ public class ClickGame : Singleton<ClickGame>
 				{
 					allowLogic = true;
 				}
-				else if( mCurPlanetData.curLayerId >= 10 && Singleton<PlayerDataManager>.Instance.ReadStat( GameStatType.NUM_TIMES_PRESTIGED ) < 0.01 )
+				else if( mCurPlanetData.curLayerId >= MAX_FOSSIL_DROPS && Singleton<PlayerDataManager>.Instance.ReadStat( GameStatType.NUM_TIMES_PRESTIGED ) < 0.01 )
 				{
 					allowLogic = true;
 				}
