@@ -42,8 +42,7 @@ public class PopupDiamondStore : PopupBase
 	#region Event handlers
 	private void HandleCloseClicked()
 	{
-		PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-		popupManagerInstance.DismissPopup();
+		Singleton<PopupManager>.Instance.DismissPopup();
 	}
 
 	private void HandleDiamondsModified(int totalDiamonds, int deltaDiamonds)
@@ -53,8 +52,7 @@ public class PopupDiamondStore : PopupBase
 	
 	private void HandleTapjoyOfferwallButtonClicked()
 	{
-		TapjoyManager tapjoyManagerInstance = Singleton<TapjoyManager>.Instance;
-		tapjoyManagerInstance.ShowOfferwall(OfferwallShownCB);
+		Singleton<TapjoyManager>.Instance.ShowOfferwall(OfferwallShownCB);
 	}
 	
 	private void OfferwallShownCB(bool shown)

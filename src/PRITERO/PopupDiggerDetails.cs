@@ -47,8 +47,7 @@ public class PopupDiggerDetails : PopupBase
 	#region Event handlers
 	private void HandleCloseClicked()
 	{
-		PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-		popupManagerInstance.DismissPopup();
+		Singleton<PopupManager>.Instance.DismissPopup();
 
 		if(OnDiggerDetailsPopupClosed != null)
 		{

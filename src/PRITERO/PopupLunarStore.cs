@@ -43,8 +43,7 @@ public class PopupLunarStore : PopupBase
 	#region Event handlers
 	private void HandleCloseClicked()
 	{
-		PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-		popupManagerInstance.DismissPopup();
+		Singleton<PopupManager>.Instance.DismissPopup();
 	}
 	
 	private void HandleBuyLunarPackClicked()

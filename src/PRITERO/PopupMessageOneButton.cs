@@ -26,8 +26,7 @@ public class PopupMessageOneButton : PopupBase
 	#region Event handlers
 	private void HandleOkayClicked()
 	{
-		PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-		popupManagerInstance.DismissPopup();
+		Singleton<PopupManager>.Instance.DismissPopup();
 	}
 	#endregion
 	

@@ -54,14 +54,12 @@ public class PopupPlanetProgress : PopupBase
 	#region Event handlers
 	private void HandleCloseClicked()
 	{
-		PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-		popupManagerInstance.DismissPopup();
+		Singleton<PopupManager>.Instance.DismissPopup();
 	}
 	
     private void HandleTravelToPlanetButtonClicked()
     {
-        PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-        popupManagerInstance.DismissPopup();
+        Singleton<PopupManager>.Instance.DismissPopup();
 
         if(Singleton<PlayerDataManager>.Instance.activePlanetDef.defId == 0)
         {
