@@ -40,7 +40,7 @@ public class GameCenterManagerBase : PersistentSingleton<GameCenterManagerBase> 
 	#region Notifications
 	public void ShowAchievementCompleteNotification(DefAchievement achievementDef) {
 		GameObject prefab = Resources.Load("NotificationAchievementComplete") as GameObject;
-		GameObject go = Instantiate(prefab) as GameObject;
+		GameObject go = Instantiate(prefab);
 		NotificationAchievementComplete nac = go.GetComponent<NotificationAchievementComplete>();
 		nac.SetAchievementDef(achievementDef);
 		Singleton<NotificationManager>.Instance.ShowNotification(nac, 0.5f, 2.5f);

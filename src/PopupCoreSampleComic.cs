@@ -101,7 +101,7 @@ public class PopupCoreSampleComic : PopupBase {
 	
 	private void CreateClickShield() {
 		GameObject clickShieldPrefab = Resources.Load("PopupDarknessOverlay") as GameObject;
-		GameObject clickShieldGameObject = Instantiate(clickShieldPrefab) as GameObject;
+		GameObject clickShieldGameObject = Instantiate(clickShieldPrefab);
 		mClickShield = clickShieldGameObject.GetComponent<tk2dSlicedSprite>();
 		mClickShield.dimensions = new Vector2(Helpers.ScreenExtentsWidth + 4, Helpers.ScreenExtentsHeight + 4);
 		mClickShield.SortingOrder = 10;

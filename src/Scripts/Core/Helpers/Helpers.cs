@@ -394,7 +394,7 @@ public static class Helpers
     public static Vector2 RandomInsideArc(float minDegrees, float maxDegress)
     {
         float degrees = RandomFloatFromRangeInclusive(minDegrees * Mathf.Deg2Rad, maxDegress * Mathf.Deg2Rad);
-        return new Vector2((float)Mathf.Cos(degrees), (float)Mathf.Sin(degrees));
+        return new Vector2(Mathf.Cos(degrees), Mathf.Sin(degrees));
     }
 
     /// <summary>
@@ -416,7 +416,7 @@ public static class Helpers
         {
             Debug.LogError("Helpers.CreateInstance for prefab named {0} but that prefab doesn't exist", prefabName);
         }
-        GameObject instance = (GameObject)GameObject.Instantiate(prefab);
+        GameObject instance = GameObject.Instantiate(prefab);
         T monoScript = instance.GetComponent<T>();
         return monoScript;
     }
@@ -431,7 +431,7 @@ public static class Helpers
         {
             Debug.LogError("Helpers.CreateInstance for prefab named {0} but that prefab doesn't exist", prefabName);
         }
-        GameObject instance = (GameObject)GameObject.Instantiate(prefab);
+        GameObject instance = GameObject.Instantiate(prefab);
         instance.transform.SetParent(parent);
         T monoScript = instance.GetComponent<T>();
         return monoScript;
@@ -442,7 +442,7 @@ public static class Helpers
     /// </summary>
     public static T CreateInstance<T>(GameObject prefab) where T : MonoBehaviour
     {
-        GameObject instance = (GameObject)GameObject.Instantiate(prefab);
+        GameObject instance = GameObject.Instantiate(prefab);
         T monoScript = instance.GetComponent<T>();
         return monoScript;
     }
@@ -452,7 +452,7 @@ public static class Helpers
     /// </summary>
     public static T CreateInstance<T>(GameObject prefab, Transform parent, bool worldPositionStays = true) where T : MonoBehaviour
     {
-        GameObject instance = (GameObject)GameObject.Instantiate(prefab);
+        GameObject instance = GameObject.Instantiate(prefab);
         instance.transform.SetParent(parent, worldPositionStays);
         T monoScript = instance.GetComponent<T>();
         return monoScript;

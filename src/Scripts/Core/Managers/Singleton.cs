@@ -45,7 +45,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		if (s_Instance == null)
 		{
 			GameObject prefab = Resources.Load(prefabName) as GameObject;
-			GameObject go = (GameObject)Instantiate(prefab, parent != null ? parent.transform : null);
+			GameObject go = Instantiate(prefab, parent != null ? parent.transform : null);
 			go.name = prefabName;
 			s_Instance = go.GetComponent<T>();
 		}

@@ -27,7 +27,7 @@ public class UpDownDisabledButton : tk2dUIBaseItemControl
 
     private void OnEnable()
     {
-        if ((bool)uiItem)
+        if (uiItem)
         {
             uiItem.OnDown += ButtonDown;
 
@@ -45,7 +45,7 @@ public class UpDownDisabledButton : tk2dUIBaseItemControl
 
     private void OnDisable()
     {
-        if ((bool)uiItem)
+        if (uiItem)
         {
             uiItem.OnDown -= ButtonDown;
 
