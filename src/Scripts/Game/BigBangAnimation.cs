@@ -156,12 +156,11 @@ public class BigBangAnimation : MonoBehaviour {
 	}
 
 	private Vector3 GetPositionOnCircle(Vector3 center, float radius, float degreesOffset) {
-		var newPosition = new Vector3(
+		return new Vector3(
 			center.x + radius * Mathf.Sin(degreesOffset * Mathf.Deg2Rad),
 			center.y + radius * Mathf.Cos(degreesOffset * Mathf.Deg2Rad),
 			center.z
 		);
-		return newPosition;
 	}
 
 	private int highestUnlockedDiggerDefId {

@@ -37,10 +37,7 @@ public class RandomNumberGenerator
 
     public double RandomDoubleFromRange(double minValue, double maxValue)
     {
-        double random;
-
-        random = mRandom.NextDouble() * (maxValue - minValue) + minValue;
-        return random;
+        return mRandom.NextDouble() * (maxValue - minValue) + minValue;
     }
 
     public bool ChanceRoll(int chance = 50)

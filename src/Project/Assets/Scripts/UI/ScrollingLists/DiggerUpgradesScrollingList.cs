@@ -32,7 +32,6 @@ public class DiggerUpgradesScrollingList : BaseVerticalScrollingList {
             AddListItem(upgradeDef);
         }
 
-        float visibleAreaLength = this.visibleAreaLength;
         if (contentLength < visibleAreaLength) {
             DisableScrolling();
         }

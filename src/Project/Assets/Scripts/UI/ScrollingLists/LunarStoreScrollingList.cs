@@ -26,7 +26,6 @@ public class LunarStoreScrollingList : BaseVerticalScrollingList {
             AddLunarUpgradeListItem(lunarUpgradeDef);
         }
 
-        float visibleAreaLength = this.visibleAreaLength;
         if (contentLength < visibleAreaLength) {
             DisableScrolling();
         }

@@ -3,7 +3,6 @@ public class SettingsLicensesScrollingList : BaseVerticalScrollingList {
     protected override void AddInitialItems() {
         AddListItem();
 
-        float visibleAreaLength = this.visibleAreaLength;
         if (contentLength < visibleAreaLength) {
             DisableScrolling();
         }

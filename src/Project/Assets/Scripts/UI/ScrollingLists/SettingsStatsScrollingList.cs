@@ -19,7 +19,6 @@ public class SettingsStatsScrollingList : BaseVerticalScrollingList {
             AddListItem(statsGroup);
         }
 
-        float visibleAreaLength = this.visibleAreaLength;
         if (contentLength < visibleAreaLength) {
             DisableScrolling();
         }
