@@ -93,6 +93,6 @@ public class PopupDecreaseBuildingBuildTimeWithAd : PopupBase {
 		
 		mOnAdWatched = popupData.onAdWatched;
 
-		descLabel.text = L.Get("DecreaseBuildTimeWithAdDesc").Replace("[hours]", 4.ToString());
+		descLabel.text = L.Get("DecreaseBuildTimeWithAdDesc").Replace("[hours]", Constants.BUILD_TIME_HOURS_REDUCED_BY_AD_WATCH.ToString());
 	}
 }

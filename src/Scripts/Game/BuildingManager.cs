@@ -56,7 +56,7 @@ public class BuildingManager : MonoBehaviour {
 		for (int i = 0; i < mBuildingsBeingBuilt.Count; i++) {
 			var data = mBuildingsBeingBuilt[i];
 			if (data.isBeingBuilt) {
-				data.timeStarted = data.timeStarted.AddSeconds(3600 * -4); // Reduce by 4 hours
+				data.timeStarted = data.timeStarted.AddSeconds(3600 * -Constants.BUILD_TIME_HOURS_REDUCED_BY_AD_WATCH); // Reduce by 4 hours
 				data.UpdateBuildTimeRemaining();
 			}
 		}

@@ -80,7 +80,7 @@ public class BottomListsTabButtonBuildings : BottomListsTabButton
 
     private void CheckAndShowNotifierBasedOnDiamonds(int playerCurDiamonds)
     {
-        if (!Singleton<PlayerDataManager>.Instance.FlagIsSet(FlagType.SHOW_BUILDING_LIST_ITEMS) && playerCurDiamonds >= 5)
+        if (!Singleton<PlayerDataManager>.Instance.FlagIsSet(FlagType.SHOW_BUILDING_LIST_ITEMS) && playerCurDiamonds >= Constants.DIAMONDS_NEEDED_FOR_BUILDINGS_TUTORIAL)
         {
             Singleton<PlayerDataManager>.Instance.SetFlag(FlagType.SHOW_BUILDING_LIST_ITEMS);
 

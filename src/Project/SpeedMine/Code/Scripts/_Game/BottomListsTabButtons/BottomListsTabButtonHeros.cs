@@ -46,7 +46,7 @@ public class BottomListsTabButtonHeros : BottomListsTabButton
     private void HandleFossilsModified()
     {
         if (!Singleton<PlayerDataManager>.Instance.FlagIsSet(FlagType.SHOW_HERO_BIG_BANG_LIST_ITEM) && 
-            Singleton<PlayerDataManager>.Instance.curPendingPrestigeFossils > 24.9)
+            Singleton<PlayerDataManager>.Instance.curPendingPrestigeFossils > Constants.PENDING_FOSSILS_NEEDED_FOR_BIG_BANG_LIST_ITEM_TUTORIAL)
         {
             Singleton<PlayerDataManager>.Instance.SetFlag(FlagType.SHOW_HERO_BIG_BANG_LIST_ITEM);
 

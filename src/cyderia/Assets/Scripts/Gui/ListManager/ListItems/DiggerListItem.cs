@@ -135,7 +135,7 @@ public class DiggerListItem : BaseListItem
     }
 
     if(Singleton<PlayerDataManager>.Instance.ReadStat(GameStatType.DIGGER_LEVELS_PURCHASED) >
-       4.9)
+       Constants.DIGGER_LEVELS_NEEDED_FOR_DIGGER_DETAILS_TUTORIAL)
     {
       Singleton<TutorialManager>.Instance.ShowTutorialOnlyTryOnce(TutorialType.CLICK_DIGGER_FOR_DETAILS,
         this.bgSprite.transform.GetPositionX() - (this.bgSprite.GetSpriteWidth() / 2f),
@@ -143,7 +143,7 @@ public class DiggerListItem : BaseListItem
     }
 
     if(Singleton<PlayerDataManager>.Instance.ReadStat(GameStatType.DIGGER_LEVELS_PURCHASED) >
-       19.9)
+       Constants.DIGGER_OR_HERO_LEVELS_NEEDED_FOR_BUY_MULTIPLE_LEVELS_BUTTON_TUTORIAL)
     {
       Singleton<TutorialManager>.Instance.ShowTutorialOnlyTryOnce(TutorialType.BUY_MULTIPLE_LEVELS_BUTTON, 0f, 0f);
     }

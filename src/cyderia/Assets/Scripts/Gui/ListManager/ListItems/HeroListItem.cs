@@ -55,12 +55,12 @@ public class HeroListItem : BaseListItem
     this.mHeroData.level += num_levels_to_buy;
     Singleton<PlayerDataManager>.Instance.ModifyStat(GameStatType.PROSPECTOR_LEVELS_PURCHASED, num_levels_to_buy);
 
-    if(this.mHeroData.level > 3.9 && !Singleton<PlayerDataManager>.Instance.FlagIsSet(FlagType.SHOW_HERO_SKILL_LIST_ITEMS))
+    if(this.mHeroData.level > Constants.HERO_LEVEL_NEEDED_FOR_UNLOCK_SKILLS_TUTORIAL && !Singleton<PlayerDataManager>.Instance.FlagIsSet(FlagType.SHOW_HERO_SKILL_LIST_ITEMS))
     {
       Singleton<PlayerDataManager>.Instance.SetFlag(FlagType.SHOW_HERO_SKILL_LIST_ITEMS);
     }
 
-    if(this.mHeroData.level > 19.9f)
+    if(this.mHeroData.level > Constants.DIGGER_OR_HERO_LEVELS_NEEDED_FOR_BUY_MULTIPLE_LEVELS_BUTTON_TUTORIAL)
     {
       Singleton<TutorialManager>.Instance.ShowTutorialOnlyTryOnce(TutorialType.BUY_MULTIPLE_LEVELS_BUTTON, 0f, 0f);
     }
