@@ -370,7 +370,7 @@ public class PopupBuyArtifacts : PopupBase {
 		if (numArtifactsAlreadyOffered < numArtifactsToOffer) {
 			// We need to offer some new artifacts
 			
-			List<DefArtifact> aVailableArtifactDefsNotOfferedYet = new List<DefArtifact>();  // available are ones not yet unlocked, and never previously offered or purchased
+			List<DefArtifact> availableArtifactDefsNotOfferedYet = new List<DefArtifact>();  // available are ones not yet unlocked, and never previously offered or purchased
 			List<DefArtifact> artifactsOfferedAlreadyAndNowAvailable = new List<DefArtifact>();  // available are ones not yet unlocked and previously offered or purchased
 
 			foreach(DefArtifact defArtifact in DefDataManager.Instance.GetArtifactDefs()) {
@@ -380,7 +380,7 @@ public class PopupBuyArtifacts : PopupBase {
 					if (mArtifactDataPreviouslyOffered.Contains(defArtifact.artifactData) == false) {
 						// Previously never offered
 						
-						aVailableArtifactDefsNotOfferedYet.Add(defArtifact);
+						availableArtifactDefsNotOfferedYet.Add(defArtifact);
 					} else {
 						// Previously offered, keep it as a fallback to fill out the offer
 						
@@ -390,17 +390,17 @@ public class PopupBuyArtifacts : PopupBase {
 			}
 
 			// Shuffle the list of available artifacts that never have been offered before
-			Helpers.ShuffleFisherYates(aVailableArtifactDefsNotOfferedYet);
+			Helpers.ShuffleFisherYates(availableArtifactDefsNotOfferedYet);
 
-			if (aVailableArtifactDefsNotOfferedYet.Count < numArtifactsToOffer) {
+			if (availableArtifactDefsNotOfferedYet.Count < numArtifactsToOffer) {
 				// There's not enough never before offered artifacts in the list, so shuffle the old ones too so that
 				// we fill out the rest of it with random ones
 				Helpers.ShuffleFisherYates(artifactsOfferedAlreadyAndNowAvailable);
 
-				int amountToAdd = numArtifactsToOffer - aVailableArtifactDefsNotOfferedYet.Count;
+				int amountToAdd = numArtifactsToOffer - availableArtifactDefsNotOfferedYet.Count;
 				for (int i = 0; i < amountToAdd; i++) {
 					if (i < artifactsOfferedAlreadyAndNowAvailable.Count) {
-						aVailableArtifactDefsNotOfferedYet.Add(artifactsOfferedAlreadyAndNowAvailable[i]);
+						availableArtifactDefsNotOfferedYet.Add(artifactsOfferedAlreadyAndNowAvailable[i]);
 					} else {
 						// We have added all possibly available artifacts
 						break;
@@ -410,7 +410,7 @@ public class PopupBuyArtifacts : PopupBase {
 
 			int j = 0;
 			for (int i = numArtifactsAlreadyOffered; i < numArtifactsToOffer; i++) {
-				DefArtifact defArtifact = aVailableArtifactDefsNotOfferedYet[j];
+				DefArtifact defArtifact = availableArtifactDefsNotOfferedYet[j];
 				defArtifact.artifactData.artifactStoreOrder = i;
 				dataArtifactsForSale.Add(defArtifact.artifactData);
 

@@ -176,8 +176,8 @@ public class PopupPlanetProgress : PopupBase
 	
 	private void UpdateDepthLabel()
 	{
-		int curRegion = mClickGame.curLayerId;
-        int curMeter = Mathf.RoundToInt(curRegion * Singleton<ClickGame>.Instance.planetTimeline.metersPerBlockRow);
+		int curLayerId = mClickGame.curLayerId;
+        int curMeter = Mathf.RoundToInt(curLayerId * Singleton<ClickGame>.Instance.planetTimeline.metersPerBlockRow);
 		progressIndicatorLabel.text = L.Get("PlanetProgressDescription").Replace("[depth]", Helpers.GetFormattedDepth(curMeter));
 	}
 	

@@ -30,8 +30,8 @@ public class SceneManagerFentatra : PersistentSingleton<SceneManagerFentatra> {
     }
 
     private void CreateDarknessOverlay() {
-        var temp = Resources.Load("TransitionDarknessOverlay") as GameObject;
-        GameObject darknessOverlay = Instantiate(temp);
+        var darknessOverlayPrefab = Resources.Load("TransitionDarknessOverlay") as GameObject;
+        GameObject darknessOverlay = Instantiate(darknessOverlayPrefab);
         DontDestroyOnLoad(darknessOverlay);
         darknessOverlay.transform.SetParent(transform);
 

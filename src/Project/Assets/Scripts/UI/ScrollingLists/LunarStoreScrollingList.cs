@@ -14,9 +14,9 @@ public class LunarStoreScrollingList : BaseVerticalScrollingList {
     }
 
     // Event handlers -----------------------------------------------------
-    private void HandleMoonstonesModified(int totalDiamonds, int deltaDiamonds) {
+    private void HandleMoonstonesModified(int totalMoonstones, int deltaMoonstones) {
         for (int i = 0; i < mLunarUpgradeListItems.Count; i++) {
-            mLunarUpgradeListItems[i].MoonstonesModified(totalDiamonds);
+            mLunarUpgradeListItems[i].MoonstonesModified(totalMoonstones);
         }
     }
 

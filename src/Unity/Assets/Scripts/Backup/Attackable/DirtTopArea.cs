@@ -102,7 +102,7 @@ public class DirtTopArea : MonoBehaviour
 		mItemDropTempList.Clear();
 	}
 
-	private void HandleDustAnimationCompleted(tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
+	private void HandleDustAnimationCompleted(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
 	{
 		dustAnimatedSpritesParent.gameObject.SetActive(false);
 	}

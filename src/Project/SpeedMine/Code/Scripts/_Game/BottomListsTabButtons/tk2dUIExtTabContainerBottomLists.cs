@@ -82,9 +82,9 @@ public class tk2dUIExtTabContainerBottomLists : MonoBehaviour
         }
     }
 
-    private void uiItem_OnClickUIItem(tk2dUIItem obj)
+    private void uiItem_OnClickUIItem(tk2dUIItem clickedUiItem)
     {
-        int pressedButtonIndex = uiItems.IndexOf(obj);
+        int pressedButtonIndex = uiItems.IndexOf(clickedUiItem);
         if (selectedTab == pressedButtonIndex)
         {
             // Force toggled on
