@@ -255,10 +255,10 @@ public class PopupBuyArtifacts : PopupBase {
 		data.unlockOrder = mNumArtifactsOwned + 1;
 		data.artifactStoreOrder = -1;
 
-		foreach(DefArtifact defArtifact2 in mArtifactDefsForSale) {
+		foreach(DefArtifact artifactDefForSale in mArtifactDefsForSale) {
 			// Without this, we can never get new artifacts when revisiting the store after
 			// one is unlocked
-			defArtifact2.artifactData.artifactStoreOrder = -1;
+			artifactDefForSale.artifactData.artifactStoreOrder = -1;
 		}
 		
 		// Raise event
