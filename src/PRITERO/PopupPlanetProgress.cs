@@ -54,14 +54,12 @@ public class PopupPlanetProgress : PopupBase
 	#region Event handlers
 	private void HandleCloseClicked()
 	{
-		PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-		popupManagerInstance.DismissPopup();
+		Singleton<PopupManager>.Instance.DismissPopup();
 	}
 	
     private void HandleTravelToPlanetButtonClicked()
     {
-        PopupManager popupManagerInstance = Singleton<PopupManager>.Instance;
-        popupManagerInstance.DismissPopup();
+        Singleton<PopupManager>.Instance.DismissPopup();
 
         if(Singleton<PlayerDataManager>.Instance.activePlanetDef.defId == 0)
         {
@@ -178,8 +176,8 @@ public class PopupPlanetProgress : PopupBase
 	
 	private void UpdateDepthLabel()
 	{
-		int curRegion = mClickGame.curLayerId;
-        int curMeter = Mathf.RoundToInt(curRegion * Singleton<ClickGame>.Instance.planetTimeline.metersPerBlockRow);
+		int curLayerId = mClickGame.curLayerId;
+        int curMeter = Mathf.RoundToInt(curLayerId * Singleton<ClickGame>.Instance.planetTimeline.metersPerBlockRow);
 		progressIndicatorLabel.text = L.Get("PlanetProgressDescription").Replace("[depth]", Helpers.GetFormattedDepth(curMeter));
 	}
 	
