@@ -123,7 +123,7 @@ namespace UnityEngine
 				string layout = field.Value;
 				if (IsReference(ft))
 				{
-					if ((object)f.GetValue(c) != null) continue;
+					if (f.GetValue(c) != null) continue;
 					if (layout != null && !layout.EndsWith("/"))
 					{
 						// a component that the lookup adds takes the "Owner.field.member" lines, as a made one does
