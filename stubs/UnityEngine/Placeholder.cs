@@ -141,9 +141,9 @@ namespace UnityEngine
 				{
 					ICollection current = (ICollection)f.GetValue(c);
 					if (current != null && (current.Count > 0 || layout == null)) continue;
-					string[] length = layout == null ? null : layout.Split(' ');
-					Type made = length != null && length.Length > 1 && !length[1].EndsWith("/") ? element.Assembly.GetType(length[1], true) : element;
-					f.SetValue(c, MakeList(c, f.Name, ft, made, IsReference(element) && layout != null ? int.Parse(length[0], CultureInfo.InvariantCulture) : 0, Parent(owner, layout)));
+					string[] words = layout == null ? null : layout.Split(' ');
+					Type made = words != null && words.Length > 1 && !words[1].EndsWith("/") ? element.Assembly.GetType(words[1], true) : element;
+					f.SetValue(c, MakeList(c, f.Name, ft, made, IsReference(element) && layout != null ? int.Parse(words[0], CultureInfo.InvariantCulture) : 0, Parent(owner, layout)));
 				}
 				else if (layout != null) f.SetValue(c, ParseValue(layout, ft));
 				else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
