@@ -9,7 +9,7 @@ namespace TapTapDig.Tests
 	{
 		const string AD_REWARDS = "adRewardsListPrefab(Clone)/contentContainer/listItemPrefab(Clone)/";
 
-		// the game's saved and remembered timestamps, moved back as if that much real time had passed
+		// the game's active save, whose timestamps a test moves back as if that much real time had passed
 		static GameSave Save
 		{
 			get { return (GameSave)typeof(PlayerDataManager).GetField("mActiveGameSave", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Data); }
