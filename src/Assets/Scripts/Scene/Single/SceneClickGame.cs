@@ -28,7 +28,7 @@ public class SceneClickGame : SceneBase {
 
     protected override void Start() {
         if (Singleton<PlayerDataManager>.Instance.saveDataIsNewerThanGameSaveVersion) {
-            string msg = L.Get("GameSaveVersionError").Replace("[save_version]", Singleton<PlayerDataManager>.Instance.gameSaveVersion.ToString()).Replace("[game_save_version]", 9.ToString()).Replace("[game_version]", "v" + Constants.GAME_VERSION);
+            string msg = L.Get("GameSaveVersionError").Replace("[save_version]", Singleton<PlayerDataManager>.Instance.gameSaveVersion.ToString()).Replace("[game_save_version]", PlayerDataManager.GAME_SAVE_VERSION.ToString()).Replace("[game_version]", "v" + Constants.GAME_VERSION);
             ErrorHandler.ShowErrorMessageBox(msg, false);
         }
 
