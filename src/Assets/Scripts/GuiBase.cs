@@ -27,7 +27,7 @@ public class GuiBase : MonoBehaviour, IGui
 	{
 		// Find the prefab for this control, instantiate it and set the data on it
 		var prefab = Resources.Load( data.prefabName ) as GameObject;
-		var instance = GameObject.Instantiate( prefab ) as GameObject;
+		var instance = GameObject.Instantiate( prefab );
 		var control = (IGui)instance.GetComponent( controlType );
 		control.SetData( data );
 		return control;
@@ -38,7 +38,7 @@ public class GuiBase : MonoBehaviour, IGui
 	{
 		// Find the prefab for this control, instantiate it and set the data on it
 		var prefab = Resources.Load( data.prefabName ) as GameObject;
-		var instance = GameObject.Instantiate( prefab ) as GameObject;
+		var instance = GameObject.Instantiate( prefab );
 		var control = instance.GetComponent<T>();
 		control.SetData( data );
 		return control;		

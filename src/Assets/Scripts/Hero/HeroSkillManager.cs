@@ -135,10 +135,10 @@ public class HeroSkillManager : MonoBehaviour
       float heroSkillIconWidth = tempHeroSkill.skillSprite.GetSpriteWidthUntrimmed();
       float numSprites = Singleton<DefDataManager>.Instance.GetHeroSkillDefs().Count;
 
-      float middleGapListX = ((float)Helpers.ScreenExtentsWidth - 2 * SIDE_GAP_X - numSprites * heroSkillIconWidth) / (numSprites-1);
+      float middleGapListX = (Helpers.ScreenExtentsWidth - 2 * SIDE_GAP_X - numSprites * heroSkillIconWidth) / (numSprites-1);
       Destroy(tempHeroSkill.gameObject);
 
-      for (int i=0; i<(int)Singleton<DefDataManager>.Instance.GetHeroSkillDefs().Count; i++)
+      for (int i=0; i<Singleton<DefDataManager>.Instance.GetHeroSkillDefs().Count; i++)
       {                     
          DefHeroSkill heroSkillDef =  Singleton<DefDataManager>.Instance.GetHeroSkillDef(i);
          HeroSkill heroSkill = Helpers.CreateInstance<HeroSkill>(heroSkillPrefab, heroSkillsParent);         

@@ -56,7 +56,7 @@ public class PopupManager : PersistentSingleton<PopupManager>
     {
         //Darkness Overlay
         var prefab = Resources.Load("PopupDarknessOverlay") as GameObject;
-        var instance = GameObject.Instantiate(prefab) as GameObject;
+        var instance = GameObject.Instantiate(prefab);
 
 		DontDestroyOnLoad(instance);
 

@@ -43,7 +43,7 @@ public class CalloutManager : PersistentSingleton<CalloutManager>
 	void CreateClickShield()
 	{
 		object clickShieldAsset = Resources.Load ( "CalloutClickShield" );
-		GameObject clickShield = GameObject.Instantiate (clickShieldAsset as GameObject) as GameObject;
+		GameObject clickShield = GameObject.Instantiate (clickShieldAsset as GameObject);
 		GameObject.DontDestroyOnLoad (clickShield);
 		clickShield.transform.SetParent (transform);
 		
@@ -154,7 +154,7 @@ public class CalloutManager : PersistentSingleton<CalloutManager>
 				callout.GetType().Name, friendlyName, mCallout.GetType().Name, mActiveCalloutFriendlyName);
 		}
 
-		mCallout = callout as CalloutBase;
+		mCallout = callout;
 		mActiveCalloutFriendlyName = friendlyName;
 		
 		// position

@@ -38,7 +38,7 @@ public class ModalDialogManager : PersistentSingleton<ModalDialogManager>
 	void CreateDarknessOverlay()
 	{
 		object dialogDarknessOverlayAsset = Resources.Load ( "DialogDarknessOverlay" );
-		GameObject darknessOverlay = GameObject.Instantiate (dialogDarknessOverlayAsset as GameObject) as GameObject;
+		GameObject darknessOverlay = GameObject.Instantiate (dialogDarknessOverlayAsset as GameObject);
 		GameObject.DontDestroyOnLoad (darknessOverlay);
 		darknessOverlay.transform.SetParent (transform);
 		
@@ -90,7 +90,7 @@ public class ModalDialogManager : PersistentSingleton<ModalDialogManager>
 				dialog.GetType().Name, friendlyName, mDialogComponent.GetType().Name, mActiveDialogFriendlyName);
 		}
 		
-		mDialogComponent = dialog as DialogBase;
+		mDialogComponent = dialog;
 		mActiveDialogFriendlyName = friendlyName;
 		IntroTransition (dialog, darknessOverlayAlpha, yOffset);
 		
