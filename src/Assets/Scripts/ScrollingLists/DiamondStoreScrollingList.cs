@@ -189,8 +189,6 @@ public class DiamondStoreScrollingList : BaseVerticalScrollingList
 				AddDiamondPackListItem (cashStoreItemDef);
 		}
 
-		float visibleAreaLength = this.visibleAreaLength;
-		
 		// If this is lower, we don't need to scroll, and this code will let us touch on top of the mask.
 		if (contentLength < visibleAreaLength)
 			DisableScrolling ();
