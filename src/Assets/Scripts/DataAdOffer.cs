@@ -25,17 +25,17 @@ public class DataAdOffer
 
     public void UpdateEffectTimeRemaining()
     {
-        DefAdOffer def = addOfferDef;
+        DefAdOffer def = adOfferDef;
         float defDurationS = def.durationSeconds;
         TimeSpan timeSpan = DateTime.UtcNow.Subtract( timeStarted );
         float spanS = (float)timeSpan.TotalSeconds;
         if( spanS < 0 )
         {
             // the player set their clock back to earlier than the last recorded save time.
-            const int choiceInMinutesHere = 10;
-            Session.Log( "DataAdOffer.UpdateEffectTimeRemaining - Player set their clock back by {0:c}, setting ad offer time remaining to {1} seconds", timeSpan, choiceInMinutesHere );
-            timeStarted = DateTime.UtcNow.Subtract( new TimeSpan( 0, 0, def.durationSeconds - choiceInMinutesHere ) );
-            timeRemainingS = choiceInMinutesHere;
+            const int secondsRemainingAfterClockSetBack = 10;
+            Session.Log( "DataAdOffer.UpdateEffectTimeRemaining - Player set their clock back by {0:c}, setting ad offer time remaining to {1} seconds", timeSpan, secondsRemainingAfterClockSetBack );
+            timeStarted = DateTime.UtcNow.Subtract( new TimeSpan( 0, 0, def.durationSeconds - secondsRemainingAfterClockSetBack ) );
+            timeRemainingS = secondsRemainingAfterClockSetBack;
         }
         else
         {
@@ -47,7 +47,7 @@ public class DataAdOffer
 
     #region Public Access
 
-    public DefAdOffer addOfferDef { get { return Singleton<DefDataManager>.Instance.GetAdOfferDef( defId ); } }
+    public DefAdOffer adOfferDef { get { return Singleton<DefDataManager>.Instance.GetAdOfferDef( defId ); } }
 
     #endregion
 }
