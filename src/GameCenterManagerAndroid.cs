@@ -126,11 +126,11 @@ public class GameCenterManagerAndroid : IGameCenterManager {
 		//Report the leaderboard scores again
 		int numTimesPrestiged = (int)Singleton<PlayerDataManager>.Instance.ReadStat(GameStatType.NUM_TIMES_PRESTIGED);
 		Session.Log("Reporting a leaderboard score of {0} for leaderboard NUM_TIMES_PRESTIGED for a save file imported from the old game", numTimesPrestiged);
-		GameCenterManagerBase.manager.ReportScoreForCategory(numTimesPrestiged, GameCenterLeaderboardType.GetLeaderboardTypeName("numtimesbigbang"));
+		GameCenterManagerBase.manager.ReportScoreForCategory(numTimesPrestiged, GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.NUM_TIMES_PRESTIGED));
 
 		int furthestPercentComplete = Singleton<PlayerDataManager>.Instance.activePlanetData.furthestPercentComplete;
 		Session.Log("Reporting a leaderboard score of {0}% for leaderboard FURTHEST_PERCENT_PLANET_0 for a save file imported from the old game", furthestPercentComplete);
-		GameCenterManagerBase.manager.ReportScoreForCategory(furthestPercentComplete, GameCenterLeaderboardType.GetLeaderboardTypeName("furthestpercentplanet0"));
+		GameCenterManagerBase.manager.ReportScoreForCategory(furthestPercentComplete, GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.FURTHEST_PERCENT_PLANET_0));
 
 		Singleton<PlayerDataManager>.Instance.SetFlag(FlagType.MANUAL_SYNC_ACHIEVEMENTS_BRITELIX);
 	}

@@ -153,10 +153,10 @@ public class DirtLayerLogic : MonoBehaviour {
 			// Update game center score
 			switch (mPlanetDef.defId) {
 				case (int) PlanetDefType.EARTH:
-					GameCenterManagerBase.manager.ReportScoreForCategory(percentComplete, GameCenterLeaderboardType.GetLeaderboardTypeName("furthestpercentplanet0"));
+					GameCenterManagerBase.manager.ReportScoreForCategory(percentComplete, GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.FURTHEST_PERCENT_PLANET_0));
 					break;
 				case (int) PlanetDefType.MOON:
-					GameCenterManagerBase.manager.ReportScoreForCategory(percentComplete, GameCenterLeaderboardType.GetLeaderboardTypeName("furthestpercentplanet1"));
+					GameCenterManagerBase.manager.ReportScoreForCategory(percentComplete, GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.FURTHEST_PERCENT_PLANET_1));
 					break;
 			}
 			

@@ -81,7 +81,7 @@ public class HeroListItem : BaseListItem
       && Singleton<PlayerDataManager>.Instance.ReadStat(GameStatType.NUM_TIMES_PRESTIGED) < 0.1)
     {
       GameCenterManagerBase.manager.ReportScoreForCategory(0,
-        GameCenterLeaderboardType.GetLeaderboardTypeName("numtimesbigbang"));
+        GameCenterLeaderboardType.GetLeaderboardTypeName(GameCenterLeaderboardType.NUM_TIMES_PRESTIGED));
     }
 
     Singleton<ClickGame>.Instance.player.SetClickDamage(
